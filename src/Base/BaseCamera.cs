@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Base
+{
+	/// <summary>
+	/// Gives a camera the BaseMonoBehaviour helpers.
+	/// </summary>
+	public class BaseCamera : BaseMonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,249 @@
+using System;
+using UnityEngine;
+
+namespace Base
+{
+    /// <summary>
+    /// Moves an object by calling ChangePos each frame. totalTime of zero means no time limit:
+    /// movement goes on until the target is reached or without end.
+    /// </summary>
+    public class BaseTravel : BaseMonoBehaviour
+    {
+        public bool useScaledTime = true;
+
+        protected Action endFunc = null;
+        protected bool onTheMove = false;
+        protected float totalTime = 0;
+        protected float currentTime = 0;
+        protected float speedX = 0;
+        protected float speedY = 0;
+        protected float speedZ = 0;
+        protected GameObject target = null;
+        protected float speed = 0;
+
+        protected virtual void Update()
+        {
+            if (onTheMove)
+            {
+                currentTime += useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime;
+                if(target != null)
+                {
+                    Vector3 dir = new Vector3(target.transform.position.x - transform.position.x, target.transform.position.y - transform.position.y, target.transform.position.z - transform.position.z);
+                    // With no time limit the object chases the target at a fixed speed and stops
+                    // once it is within 0.1 units of it.
+                    if (totalTime == 0)
+                    {
+                        ChangePos(transform.position.x + speed * dir.normalized.x * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.y + speed * dir.normalized.y * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.z + speed * dir.normalized.z * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), false);
+                        if (Vector3.Distance(transform.position, target.transform.position) < 0.1f)
+                        {
+                            EndTravel();
+                        }
+                    }
+                    else
+                    {
+                        // The speed is recomputed every frame from the remaining distance over the
+                        // remaining time, so a moving target is still met on time. Once
+                        // currentTime passes totalTime the divisor becomes zero or negative.
+                        speedX = (dir.x) / (totalTime - currentTime);
+                        speedY = (dir.y) / (totalTime - currentTime);
+                        speedZ = (dir.z) / (totalTime - currentTime);
+                        ChangePos(transform.position.x + speedX * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.y + speedY * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.z + speedZ * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), false);
+                        if (currentTime >= totalTime)
+                        {
+                            EndTravel();
+                        }
+                    }
+                }
+                else if(totalTime == 0 || currentTime < totalTime)
+                {
+                    ChangePos(transform.position.x + speedX * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.y + speedY * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.z + speedZ * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), false);
+                }
+                else
+                {
+                    EndTravel();
+                }
+            }
+        }
+
+        protected virtual void EndTravel()
+        {
+            onTheMove = false;
+            // The callback runs before the fields are cleared, so a callback that starts a new
+            // travel has it wiped straight after.
+            if (endFunc != null)
+            {
+                endFunc();
+            }
+            target = null;
+            endFunc = null;
+            totalTime = 0;
+            currentTime = 0;
+            speed = 0;
+        }
+
+        public static BaseTravel ToPositionWithSpeed(GameObject g, Vector3 pos, float speed, Action endFunction = null)
+        {
+            BaseTravel st = g.GetComponent<BaseTravel>();
+
+            if (st == null)
+            {
+                st = g.AddComponent<BaseTravel>();
+            }
+
+            st.ToPositionWithSpeed(pos, speed, endFunction);
+
+            return st;
+        }
+
+        public virtual void ToPositionWithSpeed(Vector3 pos, float speed, Action endFunction = null)
+        {
+            onTheMove = true;
+
+            Vector3 dir = new Vector3(pos.x - transform.position.x, pos.y - transform.position.y, pos.z - transform.position.z);
+            // The time is distance over speed, e.g. 10 units at 5 per second gives 2 seconds. When
+            // the distance is zero, totalTime is zero and the move becomes endless at speed zero.
+            float t = dir.magnitude / speed;
+            speedX = speed * dir.normalized.x;
+            speedY = speed * dir.normalized.y;
+            speedZ = speed * dir.normalized.z;
+
+            totalTime = t;
+            currentTime = 0;
+            endFunc = endFunction;
+        }
+
+        public static BaseTravel ToPositionInTime(GameObject g, Vector3 pos, float time, Action endFunction = null)
+        {
+            BaseTravel st = g.GetComponent<BaseTravel>();
+
+            if (st == null)
+            {
+                st = g.AddComponent<BaseTravel>();
+            }
+
+            st.ToPositionInTime(pos, time, endFunction);
+
+            return st;
+        }
+
+        public virtual void ToPositionInTime(Vector3 pos, float time, Action endFunction = null)
+        {
+            onTheMove = true;
+
+            Vector3 dir = new Vector3(pos.x - transform.position.x, pos.y - transform.position.y, pos.z - transform.position.z);
+            // A time of zero gives an infinite speed here, and totalTime of zero also means the
+            // move has no end.
+            float speed = dir.magnitude / time;
+            speedX = speed * dir.normalized.x;
+            speedY = speed * dir.normalized.y;
+            speedZ = speed * dir.normalized.z;
+
+            totalTime = time;
+            currentTime = 0;
+            endFunc = endFunction;
+        }
+
+        public static BaseTravel WithSpeedInTime(GameObject g, Vector3 dir, float speed, float time, Action endFunction = null)
+        {
+            BaseTravel st = g.GetComponent<BaseTravel>();
+
+            if (st == null)
+            {
+                st = g.AddComponent<BaseTravel>();
+            }
+
+            st.WithSpeedInTime(dir, speed, time, endFunction);
+
+            return st;
+        }
+
+        public virtual void WithSpeedInTime(Vector3 dir, float speed, float time, Action endFunction = null)
+        {
+            onTheMove = true;
+            speedX = speed * dir.normalized.x;
+            speedY = speed * dir.normalized.y;
+            speedZ = speed * dir.normalized.z;
+
+            totalTime = time;
+            currentTime = 0;
+            endFunc = endFunction;
+        }
+
+        public static BaseTravel WithSpeed(GameObject g, Vector2 dir, float speed, Action endFunction = null)
+        {
+            BaseTravel st = g.GetComponent<BaseTravel>();
+
+            if (st == null)
+            {
+                st = g.AddComponent<BaseTravel>();
+            }
+
+            // The Vector2 direction is widened to a Vector3 with z equal to zero, so this overload
+            // only moves in x and y.
+            st.WithSpeed(dir, speed, endFunction);
+
+            return st;
+        }
+
+        public virtual void WithSpeed(Vector3 dir, float speed, Action endFunction = null)
+        {
+            onTheMove = true;
+            speedX = speed * dir.normalized.x;
+            speedY = speed * dir.normalized.y;
+            speedZ = speed * dir.normalized.z;
+
+            totalTime = 0;
+            currentTime = 0;
+            endFunc = endFunction;
+        }
+
+        public static BaseTravel ToTargetWithSpeed(GameObject g, GameObject target, float speed, Action endFunction = null)
+        {
+            BaseTravel st = g.GetComponent<BaseTravel>();
+
+            if (st == null)
+            {
+                st = g.AddComponent<BaseTravel>();
+            }
+
+            st.ToTargetWithSpeed(target, speed, endFunction);
+
+            return st;
+        }
+
+        public virtual void ToTargetWithSpeed(GameObject target, float speed, Action endFunction = null)
+        {
+            onTheMove = true;
+            this.target = target;
+            this.speed = speed;
+
+            totalTime = 0;
+            currentTime = 0;
+            endFunc = endFunction;
+        }
+
+        public static BaseTravel ToTargetInTime(GameObject g, GameObject target, float time, Action endFunction = null)
+        {
+            BaseTravel st = g.GetComponent<BaseTravel>();
+
+            if (st == null)
+            {
+                st = g.AddComponent<BaseTravel>();
+            }
+
+            st.ToTargetInTime(target, time, endFunction);
+
+            return st;
+        }
+
+        public virtual void ToTargetInTime(GameObject target, float time, Action endFunction = null)
+        {
+            onTheMove = true;
+            this.target = target;
+
+            totalTime = time;
+            currentTime = 0;
+            endFunc = endFunction;
+        }
+    }
+}
