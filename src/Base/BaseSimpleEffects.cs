@@ -300,9 +300,8 @@ namespace Base {
 				// rotation and alpha all return at once.
 				RestoreOriginal();
 				onEffect = false;
-				// The callback is cleared so a later Stop never calls it; Update runs it after
-				// Stop, from its own copy check.
-				endFunc = null;
+				// Stop never calls the callback itself; Update calls it after Stop when an effect
+				// ends, so a stopped endless effect never calls it.
 			}
 		}
 	}

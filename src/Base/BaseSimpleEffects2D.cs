@@ -248,7 +248,6 @@ namespace Base {
 			if (onEffect) {
 				RestoreOriginal();
 				onEffect = false;
-				endFunc = null;
 			}
 		}
 	}

@@ -171,10 +171,6 @@ namespace Base
                             // Cleared before Stop so the restore leaves the element invisible
                             // instead of snapping back to its starting alpha.
                             originalAlpha = 0;
-                            // Stop clears endFunc, but the call below still runs because the if
-                            // reads the field afterwards; Stop only clears it when onEffect is
-                            // true, and here the callback stays usable only if it is read before
-                            // Stop.
                             Stop();
                             if (endFunc != null)
                             {
@@ -334,7 +330,6 @@ namespace Base
             {
                 RestoreOriginal();
                 onEffect = false;
-                endFunc = null;
             }
         }
     }

@@ -21,7 +21,7 @@ namespace Game
         void Start()
         {
             // Direction is only the sign on each axis, so a diagonal path moves at the same rate
-            // on x and y and reaches the end exactly only when both distances are equal.
+            // on x and y, and the shorter axis arrives first.
             int dirX = 0;
             int dirY = 0;
 
@@ -71,7 +71,11 @@ namespace Game
             }
             else
             {
-                transform.position += direction * Time.deltaTime * speed;
+                // Kept inside the box between the two points, so each axis stops exactly on the
+                // end it heads for and the turn above is reached.
+                Vector2 next = transform.position + direction * Time.deltaTime * speed;
+                transform.position = new Vector2(Mathf.Clamp(next.x, Mathf.Min(startPosition.x, endPosition.x), Mathf.Max(startPosition.x, endPosition.x)),
+                    Mathf.Clamp(next.y, Mathf.Min(startPosition.y, endPosition.y), Mathf.Max(startPosition.y, endPosition.y)));
             }
         }
     }
