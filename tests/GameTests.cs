@@ -34,6 +34,14 @@ namespace Game.Tests
 			return done();
 		}
 
+		static void Click(int button)
+		{
+			EngineHost.SetMouseButton(button, true);
+			EngineHost.Step(Frame);
+			EngineHost.SetMouseButton(button, false);
+			EngineHost.Step(Frame);
+		}
+
 		static void Press(KeyCode key)
 		{
 			EngineHost.SetKey(key, true);
@@ -224,9 +232,7 @@ namespace Game.Tests
 			LevelPlayer thrower = players[1];
 
 			AimMouseAt(target.GetCenter());
-			EngineHost.SetMouseButton(2, true);
-			EngineHost.Step(Frame);
-			EngineHost.SetMouseButton(2, false);
+			Click(2);
 			Step(2 * Frame);
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<Bomb>());
 			Assert.True(StepUntil(() => target.dead, 1));
@@ -236,18 +242,14 @@ namespace Game.Tests
 
 			// The cooldown greys the marker and blocks another throw.
 			Assert.Contains(Array.ConvertAll(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>(), s => s.sprite.name + s.color.r), c => c == "bombMarker0.3");
-			EngineHost.SetMouseButton(2, true);
-			EngineHost.Step(Frame);
-			EngineHost.SetMouseButton(2, false);
+			Click(2);
 			Step(0.1f);
 			Assert.Empty(UnityEngine.Object.FindObjectsOfType<Bomb>());
 
 			// A bomb that touches nobody ends after its full life.
 			Step(LevelConfig.player_bombCooldown);
 			AimMouseAt(thrower.GetCenter() + new Vector2(1, 0));
-			EngineHost.SetMouseButton(2, true);
-			EngineHost.Step(Frame);
-			EngineHost.SetMouseButton(2, false);
+			Click(2);
 			Step(LevelConfig.bomb_fullLife - 0.2f);
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<Bomb>());
 			Step(0.3f);
@@ -309,9 +311,7 @@ namespace Game.Tests
 			Assert.Equal(1, players[0].lives);
 
 			AimMouseAt(players[0].GetCenter());
-			EngineHost.SetMouseButton(2, true);
-			EngineHost.Step(Frame);
-			EngineHost.SetMouseButton(2, false);
+			Click(2);
 			Assert.True(StepUntil(() => players[0].dead, 1));
 			Assert.Equal(new[] { 0, 1, 0, 0 }, StateManager.instance.scores);
 			Assert.True(LevelLogic.instance.blackPanel.activeSelf);
@@ -571,10 +571,10 @@ namespace Game.Tests
 			EngineHost.Step(Frame);
 			EngineHost.SetMousePosition(cam.WorldToScreenPoint(button.transform.position));
 			Game.InputManager.instance.cameraLock = true;
-			Tap();
+			Click(0);
 			Assert.Equal(0, counter.presses);
 			Game.InputManager.instance.cameraLock = false;
-			Tap();
+			Click(0);
 			Assert.Equal(1, counter.presses);
 
 			// Two players apart are framed with a margin, inside the level bounds.
@@ -587,14 +587,6 @@ namespace Game.Tests
 			Assert.Equal(cam.orthographicSize, cam.transform.position.y, 2);
 			Assert.InRange(players[0].GetCenterX(), cam.transform.position.x - halfWidth, players[1].GetCenterX());
 			Assert.InRange(players[1].GetCenterX(), players[0].GetCenterX(), cam.transform.position.x + halfWidth);
-		}
-
-		static void Tap()
-		{
-			EngineHost.SetMouseButton(0, true);
-			EngineHost.Step(Frame);
-			EngineHost.SetMouseButton(0, false);
-			EngineHost.Step(Frame);
 		}
 
 		class PressCounter : MonoBehaviour
@@ -695,18 +687,14 @@ namespace Game.Tests
 
 			// Thrown down it touches its thrower at once, before bomb_triggerTime, and spares it.
 			AimMouseAt(thrower.GetCenter() + new Vector2(0, -1));
-			EngineHost.SetMouseButton(2, true);
-			EngineHost.Step(Frame);
-			EngineHost.SetMouseButton(2, false);
+			Click(2);
 			Step(1);
 			Assert.False(thrower.dead);
 
 			// Thrown up it falls back later and kills its thrower.
 			Step(LevelConfig.bomb_fullLife + LevelConfig.player_bombCooldown);
 			AimMouseAt(thrower.GetCenter() + new Vector2(0, 1));
-			EngineHost.SetMouseButton(2, true);
-			EngineHost.Step(Frame);
-			EngineHost.SetMouseButton(2, false);
+			Click(2);
 			Assert.True(StepUntil(() => thrower.dead, 3));
 			Assert.Same(thrower, thrower.blastSender);
 		}

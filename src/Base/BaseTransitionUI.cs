@@ -168,10 +168,9 @@ namespace Base
 
                 SaveOriginal();
 
-                // GetColorAlpha is read here, after SaveOriginal has stored the group alpha, so a
-                // value of zero or less forces the target alpha to full and the panel still fades
-                // in.
-                if (GetColorAlpha() <= 0f)
+                // The group alpha is read here, after SaveOriginal has stored it, so a value of
+                // zero or less forces the target alpha to full and the panel still fades in.
+                if (canvasGroup.alpha <= 0f)
                 {
                     originalAlpha = 1f;
                 }

@@ -42,11 +42,12 @@ namespace Base
                     else
                     {
                         // The speed is recomputed every frame from the remaining distance over the
-                        // remaining time, so a moving target is still met on time. Once
-                        // currentTime passes totalTime the divisor becomes zero or negative.
-                        speedX = (dir.x) / (totalTime - currentTime);
-                        speedY = (dir.y) / (totalTime - currentTime);
-                        speedZ = (dir.z) / (totalTime - currentTime);
+                        // time left at the frame's start, so a moving target is still met on time;
+                        // the last frame covers what remains.
+                        float timeLeft = Mathf.Max(totalTime - currentTime, 0) + (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime);
+                        speedX = (dir.x) / timeLeft;
+                        speedY = (dir.y) / timeLeft;
+                        speedZ = (dir.z) / timeLeft;
                         ChangePos(transform.position.x + speedX * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.y + speedY * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.z + speedZ * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), false);
                         if (currentTime >= totalTime)
                         {

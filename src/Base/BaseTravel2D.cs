@@ -40,10 +40,12 @@ namespace Base
                     }
                     else
                     {
-                        // Speed equals the remaining offset over the remaining time, recomputed
-                        // each frame so a moving target is still met when totalTime runs out.
-                        speedX = (dir.x) / (totalTime - currentTime);
-                        speedY = (dir.y) / (totalTime - currentTime);
+                        // Speed equals the remaining offset over the time left at the frame's
+                        // start, recomputed each frame so a moving target is still met when
+                        // totalTime runs out.
+                        float timeLeft = Mathf.Max(totalTime - currentTime, 0) + Time.deltaTime;
+                        speedX = (dir.x) / timeLeft;
+                        speedY = (dir.y) / timeLeft;
                         ChangePosXY(transform.position.x + speedX * Time.deltaTime, transform.position.y + speedY * Time.deltaTime, false);
                         if (currentTime >= totalTime)
                         {

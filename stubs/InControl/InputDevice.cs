@@ -37,12 +37,10 @@ namespace InControl
 
 		/// <summary>
 		/// Host side: sets a control's value and marks this device as the most recently changed.
-		/// Stick directions are not stored; set the stick's X or Y axis instead.
+		/// A stick is set through its X and Y axes.
 		/// </summary>
 		public void SetControl(InputControlType control, float value)
 		{
-			if (IsStickDirection(control))
-				throw new ArgumentException("Stick directions are read from the axes; set " + AxisOf(control) + " instead.", "control");
 			if (this == Null)
 				return;
 
@@ -77,11 +75,6 @@ namespace InControl
 		{
 			float value;
 			return values.TryGetValue(control, out value) ? value : 0f;
-		}
-
-		private static bool IsStickDirection(InputControlType control)
-		{
-			return AxisOf(control) != control;
 		}
 
 		// The axis a stick direction is read from; any other control maps to itself.

@@ -46,8 +46,6 @@ namespace InControl
 		/// </summary>
 		public static void AttachDevice(InputDevice device)
 		{
-			if (device == null)
-				throw new ArgumentNullException("device");
 			if (device == InputDevice.Null || devices.Contains(device))
 				return;
 			devices.Add(device);

@@ -47,11 +47,6 @@ namespace UnityEngine
 			return RuntimeHelpers.GetHashCode(this);
 		}
 
-		public override string ToString()
-		{
-			return name;
-		}
-
 		/// <summary>
 		/// Acts at the end of the frame: a GameObject and its children leave the scene, a component
 		/// leaves its object.
