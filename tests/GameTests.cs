@@ -81,14 +81,16 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Player 1 on a gamepad and player 2 on the keyboard, both past their invulnerability.
+		/// A level with player 1 on a gamepad and player 2 on the keyboard, both past their
+		/// invulnerability.
 		/// </summary>
-		static InputDevice TwoPlayers()
+		static List<LevelPlayer> TwoPlayers(string mode)
 		{
-			InputDevice pad = Gamepad();
+			List<LevelPlayer> players = Level(mode);
+			Gamepad();
 			Press(KeyCode.Space);
 			Step(LevelConfig.player_invulnerableCooldown + 0.1f);
-			return pad;
+			return players;
 		}
 
 		static GameObject Named(string name)
@@ -192,8 +194,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job04_ChargedBlast()
 		{
-			List<LevelPlayer> players = Level("Hill");
-			TwoPlayers();
+			List<LevelPlayer> players = TwoPlayers("Hill");
 			LevelPlayer target = players[0];
 			LevelPlayer shooter = players[1];
 
@@ -226,8 +227,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job05_Bomb()
 		{
-			List<LevelPlayer> players = Level("Hill");
-			TwoPlayers();
+			List<LevelPlayer> players = TwoPlayers("Hill");
 			LevelPlayer target = players[0];
 			LevelPlayer thrower = players[1];
 
@@ -259,8 +259,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job06_Vacuum()
 		{
-			List<LevelPlayer> players = Level("Hill");
-			TwoPlayers();
+			List<LevelPlayer> players = TwoPlayers("Hill");
 			LevelPlayer target = players[0];
 			LevelPlayer holder = players[1];
 			float start = target.GetCenterX();
@@ -306,8 +305,7 @@ namespace Game.Tests
 		[Fact]
 		public void Job08_Deathmatch()
 		{
-			List<LevelPlayer> players = Level("Deathmatch");
-			TwoPlayers();
+			List<LevelPlayer> players = TwoPlayers("Deathmatch");
 			Assert.Equal(1, players[0].lives);
 
 			AimMouseAt(players[0].GetCenter());
@@ -681,8 +679,7 @@ namespace Game.Tests
 		[Fact]
 		public void Rules_OwnBomb()
 		{
-			List<LevelPlayer> players = Level("Hill");
-			TwoPlayers();
+			List<LevelPlayer> players = TwoPlayers("Hill");
 			LevelPlayer thrower = players[1];
 
 			// Thrown down it touches its thrower at once, before bomb_triggerTime, and spares it.
