@@ -91,29 +91,24 @@ namespace UnityEngine
 		/// </summary>
 		internal static void Step(float deltaTime)
 		{
-			List<Rigidbody2D> bodies = Live<Rigidbody2D>();
-			foreach (Rigidbody2D body in bodies)
+			foreach (Rigidbody2D body in Live<Rigidbody2D>())
 			{
 				if (!body.isKinematic)
 					body.velocity = new Vector2(body.velocity.x, body.velocity.y + Gravity * body.gravityScale * deltaTime);
 				body.transform.position += (Vector3)(body.velocity * deltaTime);
 			}
 
+			// Each collider's body, or null on a static object.
 			List<Collider2D> colliders = Live<Collider2D>();
-			foreach (Rigidbody2D body in bodies)
+			List<Rigidbody2D> owners = colliders.ConvertAll(c => c.GetComponent<Rigidbody2D>());
+			for (int i = 0; i < colliders.Count; i++)
 			{
-				if (body.isKinematic)
+				if (owners[i] == null || owners[i].isKinematic || colliders[i].isTrigger)
 					continue;
-				foreach (Collider2D mine in colliders)
+				for (int j = 0; j < colliders.Count; j++)
 				{
-					if (mine.gameObject != body.gameObject || mine.isTrigger)
-						continue;
-					foreach (Collider2D other in colliders)
-					{
-						Rigidbody2D otherBody = other.GetComponent<Rigidbody2D>();
-						if (other.gameObject != body.gameObject && !other.isTrigger && (otherBody == null || otherBody.isKinematic))
-							PushOut(body, mine.bounds, other.bounds);
-					}
+					if (colliders[j].gameObject != colliders[i].gameObject && !colliders[j].isTrigger && (owners[j] == null || owners[j].isKinematic))
+						PushOut(owners[i], colliders[i].bounds, colliders[j].bounds);
 				}
 			}
 
@@ -124,7 +119,7 @@ namespace UnityEngine
 				{
 					Collider2D a = colliders[i];
 					Collider2D b = colliders[j];
-					if (a.gameObject == b.gameObject || (a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null))
+					if (a.gameObject == b.gameObject || (owners[i] == null && owners[j] == null))
 						continue;
 					if (!Live(a) || !Live(b) || !Touching(a.bounds, b.bounds, 0.0001f))
 						continue;
