@@ -19,37 +19,15 @@ namespace InControl
 	{
 		private readonly KeyCode keyCode;
 
+		// Key and KeyCode name the keys alike.
 		internal KeyBinding(Key key)
 		{
-			keyCode = ToKeyCode(key);
+			keyCode = (KeyCode)Enum.Parse(typeof(KeyCode), key.ToString());
 		}
 
 		internal override float GetValue(PlayerActionSet owner)
 		{
 			return Input.GetKey(keyCode) ? 1f : 0f;
-		}
-
-		private static KeyCode ToKeyCode(Key key)
-		{
-			switch (key)
-			{
-				case Key.Space: return KeyCode.Space;
-				case Key.E: return KeyCode.E;
-				case Key.X: return KeyCode.X;
-				case Key.Q: return KeyCode.Q;
-				case Key.Z: return KeyCode.Z;
-				case Key.UpArrow: return KeyCode.UpArrow;
-				case Key.DownArrow: return KeyCode.DownArrow;
-				case Key.LeftArrow: return KeyCode.LeftArrow;
-				case Key.RightArrow: return KeyCode.RightArrow;
-				case Key.W: return KeyCode.W;
-				case Key.S: return KeyCode.S;
-				case Key.A: return KeyCode.A;
-				case Key.D: return KeyCode.D;
-				case Key.Escape: return KeyCode.Escape;
-				case Key.Return: return KeyCode.Return;
-				default: throw new ArgumentOutOfRangeException("key");
-			}
 		}
 	}
 

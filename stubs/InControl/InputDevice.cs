@@ -56,47 +56,28 @@ namespace InControl
 		{
 			switch (control)
 			{
-				case InputControlType.LeftStickLeft:
-				case InputControlType.RightStickLeft:
-				case InputControlType.LeftStickDown:
-				case InputControlType.RightStickDown:
-					return Math.Max(0f, -Stored(AxisOf(control)));
-				case InputControlType.LeftStickRight:
-				case InputControlType.RightStickRight:
-				case InputControlType.LeftStickUp:
-				case InputControlType.RightStickUp:
-					return Math.Max(0f, Stored(AxisOf(control)));
-				default:
-					return Stored(control);
+				case InputControlType.LeftStickLeft: return Part(InputControlType.LeftStickX, -1f);
+				case InputControlType.LeftStickRight: return Part(InputControlType.LeftStickX, 1f);
+				case InputControlType.LeftStickDown: return Part(InputControlType.LeftStickY, -1f);
+				case InputControlType.LeftStickUp: return Part(InputControlType.LeftStickY, 1f);
+				case InputControlType.RightStickLeft: return Part(InputControlType.RightStickX, -1f);
+				case InputControlType.RightStickRight: return Part(InputControlType.RightStickX, 1f);
+				case InputControlType.RightStickDown: return Part(InputControlType.RightStickY, -1f);
+				case InputControlType.RightStickUp: return Part(InputControlType.RightStickY, 1f);
+				default: return Stored(control);
 			}
+		}
+
+		// The positive or negative part of an axis, as a positive number.
+		private float Part(InputControlType axis, float sign)
+		{
+			return Math.Max(0f, sign * Stored(axis));
 		}
 
 		private float Stored(InputControlType control)
 		{
 			float value;
 			return values.TryGetValue(control, out value) ? value : 0f;
-		}
-
-		// The axis a stick direction is read from; any other control maps to itself.
-		private static InputControlType AxisOf(InputControlType control)
-		{
-			switch (control)
-			{
-				case InputControlType.LeftStickLeft:
-				case InputControlType.LeftStickRight:
-					return InputControlType.LeftStickX;
-				case InputControlType.LeftStickUp:
-				case InputControlType.LeftStickDown:
-					return InputControlType.LeftStickY;
-				case InputControlType.RightStickLeft:
-				case InputControlType.RightStickRight:
-					return InputControlType.RightStickX;
-				case InputControlType.RightStickUp:
-				case InputControlType.RightStickDown:
-					return InputControlType.RightStickY;
-				default:
-					return control;
-			}
 		}
 	}
 }

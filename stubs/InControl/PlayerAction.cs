@@ -15,8 +15,7 @@ namespace InControl
 		private readonly PlayerActionSet owner;
 		private readonly List<Binding> bindings = new List<Binding>();
 
-		private bool evaluated;
-		private int lastFrame;
+		private int lastFrame = -1;
 		private float value;
 		private bool isPressed;
 		private bool wasPressed;
@@ -78,9 +77,8 @@ namespace InControl
 		internal void Evaluate()
 		{
 			int frame = Time.frameCount;
-			if (evaluated && frame == lastFrame)
+			if (frame == lastFrame)
 				return;
-			evaluated = true;
 			lastFrame = frame;
 
 			float newValue = 0f;
