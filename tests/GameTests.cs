@@ -246,12 +246,13 @@ namespace Game.Tests
 			Step(0.1f);
 			Assert.Empty(UnityEngine.Object.FindObjectsOfType<Bomb>());
 
-			// A bomb that touches nobody ends after its full life.
+			// A bomb thrown down and aside rests on the floor, and, touching nobody, ends after its
+			// full life.
 			Step(LevelConfig.player_bombCooldown);
-			AimMouseAt(thrower.GetCenter() + new Vector2(1, 0));
+			AimMouseAt(thrower.GetCenter() + new Vector2(1, -1));
 			Click(2);
 			Step(LevelConfig.bomb_fullLife - 0.2f);
-			Assert.Single(UnityEngine.Object.FindObjectsOfType<Bomb>());
+			Assert.Equal(Scenes.FloorTop, Assert.Single(UnityEngine.Object.FindObjectsOfType<Bomb>()).GetBottom(), 2);
 			Step(0.3f);
 			Assert.Empty(UnityEngine.Object.FindObjectsOfType<Bomb>());
 		}
@@ -300,6 +301,9 @@ namespace Game.Tests
 			Assert.True(StepUntil(() => !player.dead, 0.4f));
 			Assert.Equal(Scenes.SpawnX[0], player.GetCenterX(), 2);
 			Assert.Equal(player.maxEnergy, player.energy);
+			// Nothing carries over from before death: the player does not slide.
+			Step(0.5f);
+			Assert.Equal(Scenes.SpawnX[0], player.GetCenterX(), 1);
 		}
 
 		[Fact]
@@ -403,6 +407,7 @@ namespace Game.Tests
 			Assert.True(StepUntil(() => UnityEngine.Object.FindObjectsOfType<Blast>().Length > 1, 2));
 			Blast sent = Array.Find(UnityEngine.Object.FindObjectsOfType<Blast>(), b => b.direction == new Vector2(-1, 0));
 			Assert.Equal(left.GetLeft() - 0.01f, sent.GetCenterX(), 2);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "Teleport(Clone)" && Mathf.Abs(g.transform.position.x - left.GetLeft()) < 0.001f);
 			Assert.True(sent.energy > 0);
 		}
 
@@ -520,7 +525,7 @@ namespace Game.Tests
 			Step(0.2f);
 			Assert.True(music.volume < sound.musicVolume);
 			Assert.True(StepUntil(() => music.clip != first, 4));
-			Assert.Contains(music.clip, sound.levelMusic);
+			Assert.Same(sound.levelMusic[1], music.clip);
 			Step(1.2f);
 			Assert.Equal(sound.musicVolume, music.volume, 3);
 			sound.PlayScoreMusic();
@@ -648,12 +653,20 @@ namespace Game.Tests
 		[Fact]
 		public void Rules_ScoresAndSlots()
 		{
-			Scenes.Start();
+			// In Deathmatch a death with no hitter costs the dying player a point; no score falls
+			// under 0.
+			LevelPlayer player = Level("Deathmatch")[0];
+			Press(KeyCode.Space);
 			StateManager state = StateManager.instance;
 			state.AddScore(1, 2);
+			EngineHost.SetKey(KeyCode.A, true);
+			Assert.True(StepUntil(() => player.dead, 4));
+			EngineHost.SetKey(KeyCode.A, false);
+			Assert.Equal(1, state.scores[0]);
 			state.AddScore(1, -5);
 			Assert.Equal(0, state.scores[0]);
 
+			Scenes.Start();
 			GamepadManager manager = GamepadManager.instance;
 			Press(KeyCode.Space);
 			Assert.NotNull(manager.GetInputActions(1));

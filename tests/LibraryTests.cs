@@ -163,6 +163,10 @@ namespace Game.Tests
 			sprite.AddComponent<SpriteRenderer>();
 			sprite.ChangeRotZ(10f);
 			BaseSimpleEffects2D spin = BaseSimpleEffects2D.StartEffect(sprite, BaseSimpleEffects2D.EffectType.spin, 0, 1f, () => endlessEnds++);
+			GameObject wheel = new GameObject("Wheel");
+			wheel.AddComponent<MeshRenderer>();
+			wheel.ChangeRotZ(30f);
+			BaseSimpleEffects.StartEffect(wheel, BaseSimpleEffects.EffectType.spinZ, 0, 1f, () => endlessEnds++);
 			GameObject label = new GameObject("Label");
 			label.AddComponent<RectTransform>();
 			BaseSimpleEffectsUI.StartEffect(label, BaseSimpleEffectsUI.EffectUIType.fadeout, 1, 1f, () => ends++);
@@ -170,6 +174,7 @@ namespace Game.Tests
 			Run(0.25f);
 			Assert.Equal(1.0625f, cube.transform.localScale.x, 0.001);
 			Assert.Equal(100f, sprite.transform.localEulerAngles.z, 0.01);
+			Assert.Equal(120f, wheel.transform.localEulerAngles.z, 0.01);
 			Assert.Equal(0.75f, label.GetComponent<CanvasGroup>().alpha, 0.001);
 
 			// The counted pulse and fade end once each; the endless spin keeps turning.
@@ -206,18 +211,25 @@ namespace Game.Tests
 			BaseTravel2D.WithSpeed(forever, new Vector2(1f, 0f), 2f, () => ends++);
 			GameObject chaser = new GameObject("Chaser");
 			BaseTravel2D.ToTargetWithSpeed(chaser, target, 3f, () => ends++);
+			GameObject inTime = new GameObject("InTime");
+			BaseTravel.ToPositionInTime(inTime, new Vector3(0f, -6f, 3f), 0.5f, () => ends++);
+			GameObject inTime2D = new GameObject("InTime2D");
+			BaseTravel2D.ToPositionInTime(inTime2D, new Vector2(6f, 0f), 0.5f, () => ends++);
 
+			// The travels in a time end on their positions, on the frame that reaches the time.
 			Run(0.5f);
+			Assert.True(Vector3.Distance(inTime.transform.position, new Vector3(0f, -6f, 3f)) < 0.001f);
+			Assert.Equal(6f, inTime2D.transform.position.x, 0.001);
+			Assert.Equal(2, ends);
 			Assert.True(Vector3.Distance(toPos.transform.position, new Vector3(1.5f, 2f, 0f)) < 0.01f);
 			Assert.Equal(3f, toTarget.transform.position.z, 0.2);
 			Assert.Equal(1.5f, chaser.transform.position.y, 0.01);
-			Assert.Equal(0, ends);
 
 			Run(2f);
 			Assert.True(Vector3.Distance(toPos.transform.position, new Vector3(3f, 4f, 0f)) < 0.1f);
 			Assert.Equal(6f, chaser.transform.position.y, 0.1);
 			Assert.Equal(5f, forever.transform.position.x, 0.01);
-			Assert.Equal(3, ends);
+			Assert.Equal(5, ends);
 			Assert.True(Vector3.Distance(toTarget.transform.position, target.transform.position) < 0.01f);
 		}
 
@@ -274,7 +286,7 @@ namespace Game.Tests
 			floating.fontSize = 24;
 			floating.color = Color.red;
 			floating.waitStartTime = 0.5f;
-			floating.travelTime = 1f;
+			floating.travelTime = 0.5f;
 			GameObject text2D = new GameObject("Text2D");
 			TextMesh mesh2D = text2D.AddComponent<TextMesh>();
 			text2D.AddComponent<BaseTransition2D>().transitionOutAvailable = true;
@@ -286,7 +298,7 @@ namespace Game.Tests
 			Assert.Equal(0f, text.transform.position.y);
 			Assert.Equal(1.2f, text2D.transform.position.y, 0.1);
 			Run(1.2f);
-			Assert.Equal(3f, text.transform.position.y, 0.1);
+			Assert.Equal(1.5f, text.transform.position.y, 0.001);
 			Assert.Equal(4.8f, text2D.transform.position.y, 0.1);
 			Run(1.5f);
 			Assert.True(text == null && text2D == null);
@@ -444,7 +456,12 @@ namespace Game.Tests
 		public void Job31_Singleton()
 		{
 			NewWorld();
-			EngineHost.RegisterScene("One", () => new GameObject("Scene input").AddComponent<InputManager>());
+			// The scene reads instance before its own object has woken.
+			EngineHost.RegisterScene("One", () =>
+			{
+				new GameObject("Scene input").AddComponent<InputManager>();
+				Assert.NotNull(InputManager.instance);
+			});
 			EngineHost.RegisterScene("Two", () => new GameObject("Later input").AddComponent<InputManager>());
 			EngineHost.LoadScene("One");
 			InputManager first = InputManager.instance;
@@ -463,7 +480,10 @@ namespace Game.Tests
 		public void Job32_Camera2D()
 		{
 			NewWorld();
-			BaseCamera2D view = MainCamera().AddComponent<BaseCamera2D>();
+			// No camera is tagged MainCamera.
+			GameObject camera = new GameObject("Camera");
+			camera.AddComponent<Camera>();
+			BaseCamera2D view = camera.AddComponent<BaseCamera2D>();
 			Camera cam = view.cam;
 			Assert.True(cam.orthographic && cam.orthographicSize == 3.6f);
 			Assert.True(view.transform.position == new Vector3(6.4f, 3.6f, 0f));

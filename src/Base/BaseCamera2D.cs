@@ -103,7 +103,7 @@ namespace Base
 			if(!InputManager.instance.cameraLock && !InputManager.instance.uiClicked)
 			{
 				var cam = Camera.main;
-				var camLogic = cam.GetComponent<BaseCamera2D>();
+				var camLogic = cam != null ? cam.GetComponent<BaseCamera2D>() : null;
 				// Input is read from the main camera's settings, which may differ from this
 				// component when several cameras exist.
 				if(cam!=null && camLogic!=null)

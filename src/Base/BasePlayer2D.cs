@@ -148,6 +148,9 @@ namespace Base
 					spriteRenderer.enabled = true;
 	
 				ChangePosXY(startPos);
+				// The body starts at rest; no velocity carries over from before death.
+				if(rigidBody != null)
+					rigidBody.velocity = Vector2.zero;
 			}
 		}
 

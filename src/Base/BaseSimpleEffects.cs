@@ -229,8 +229,8 @@ namespace Base {
 							}
 						}
 					} else {
-						// The angle is set from elapsed time, one full 360 degree turn per time.
-						ChangeRot((time - remainingTime) * 360f / time, originalAngle.y, originalAngle.z);
+						// The angle is the original angle plus one full 360 degree turn per time.
+						ChangeRot(originalAngle.x + (time - remainingTime) * 360f / time, originalAngle.y, originalAngle.z);
 					}
 					break;
 				case EffectType.spinY:
@@ -246,7 +246,7 @@ namespace Base {
 							}
 						}
 					} else {
-						ChangeRot(originalAngle.x, (time - remainingTime) * 360f / time, originalAngle.z);
+						ChangeRot(originalAngle.x, originalAngle.y + (time - remainingTime) * 360f / time, originalAngle.z);
 					}
 					break;
 				case EffectType.spinZ:
@@ -262,7 +262,7 @@ namespace Base {
 							}
 						}
 					} else {
-						ChangeRot(originalAngle.x, originalAngle.y, (time - remainingTime) * 360f / time);
+						ChangeRot(originalAngle.x, originalAngle.y, originalAngle.z + (time - remainingTime) * 360f / time);
 					}
 					break;
 				}

@@ -26,12 +26,12 @@ namespace Base
 		}
 		
 		/// <summary>
-		/// The first instance that wakes is kept across scene loads; any later duplicate destroys
-		/// its whole GameObject.
+		/// The first instance that wakes, or the one the getter already found, is kept across scene
+		/// loads; any later duplicate destroys its whole GameObject.
 		/// </summary>
 		protected virtual void Awake()
 		{
-			if(_instance == null)
+			if(_instance == null || _instance == this)
 			{
 				_instance = this as T;
 				DontDestroyOnLoad(gameObject);

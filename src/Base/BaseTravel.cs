@@ -61,6 +61,9 @@ namespace Base
                 }
                 else
                 {
+                    // The frame that reaches totalTime moves for the time that was left at its start.
+                    float timeLeft = totalTime - currentTime + (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime);
+                    ChangePos(transform.position.x + speedX * timeLeft, transform.position.y + speedY * timeLeft, transform.position.z + speedZ * timeLeft, false);
                     EndTravel();
                 }
             }

@@ -59,6 +59,9 @@ namespace Base
                 }
                 else
                 {
+                    // The frame that reaches totalTime moves for the time that was left at its start.
+                    float timeLeft = totalTime - currentTime + Time.deltaTime;
+                    ChangePosXY(transform.position.x + speedX * timeLeft, transform.position.y + speedY * timeLeft, false);
                     EndTravel();
                 }
             }

@@ -140,13 +140,13 @@ namespace Game
                     if (destination.z == -1)
                     {
                         teleport.ChangePosX(GetRight());
-                        teleport2.ChangePosX(otherPortal.GetLeft());
+                        teleport2.ChangePosX(otherPortalData.GetLeft());
                         go.ChangePosXY(otherPortalData.GetLeft() - 0.01f, otherPortalData.GetCenterY());
                     }
                     else
                     {
                         teleport.ChangePosX(GetLeft());
-                        teleport2.ChangePosX(otherPortal.GetRight());
+                        teleport2.ChangePosX(otherPortalData.GetRight());
                         go.ChangePosXY(otherPortalData.GetRight() + 0.01f, otherPortalData.GetCenterY());
                     
                     }

@@ -33,8 +33,10 @@ namespace Game
 		{
 			base.Update ();
 
-			// Check for the next song to play
-			if( levelMusic != null && musicAudioSource.isPlaying && !musicAudioSource.loop && musicAudioSource.time > musicAudioSource.clip.length - 3)
+			// Check for the next song to play, once per song: while the old clip fades out, it is no
+			// longer the song before nextSong
+			if( levelMusic != null && musicAudioSource.isPlaying && !musicAudioSource.loop && musicAudioSource.time > musicAudioSource.clip.length - 3
+				&& musicAudioSource.clip == levelMusic[(nextSong + levelMusic.Count - 1) % levelMusic.Count])
 			{
 				PlayLevelMusic();
 			}

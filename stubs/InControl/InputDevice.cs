@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace InControl
 {
 	/// <summary>
-	/// A named device holding one value per control: stick axes from -1 to 1, buttons 0 or 1.
+	/// A device holding one value per control: stick axes from -1 to 1, buttons 0 or 1.
 	/// Controls never set read 0.
 	/// </summary>
 	public class InputDevice
@@ -15,7 +15,6 @@ namespace InControl
 		/// </summary>
 		public static readonly InputDevice Null = new InputDevice("None");
 
-		internal readonly string name;
 		private readonly Dictionary<InputControlType, float> values = new Dictionary<InputControlType, float>();
 
 		// Stamp from InputManager's change counter, taken when a control was last set; 0 when never.
@@ -28,7 +27,6 @@ namespace InControl
 
 		public InputDevice(string name)
 		{
-			this.name = name;
 			LeftStickX = new InputControl(this, InputControlType.LeftStickX);
 			LeftStickY = new InputControl(this, InputControlType.LeftStickY);
 			Action1 = new InputControl(this, InputControlType.Action1);

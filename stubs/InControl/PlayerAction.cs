@@ -6,12 +6,11 @@ using UnityEngine;
 namespace InControl
 {
 	/// <summary>
-	/// A named action whose value is the largest of its bindings' values. It is evaluated at most
+	/// An action whose value is the largest of its bindings' values. It is evaluated at most
 	/// once per frame, on the first read, so WasPressed and WasReleased hold for that whole frame.
 	/// </summary>
 	public class PlayerAction
 	{
-		internal readonly string name;
 		private readonly PlayerActionSet owner;
 		private readonly List<Binding> bindings = new List<Binding>();
 
@@ -21,9 +20,8 @@ namespace InControl
 		private bool wasPressed;
 		private bool wasReleased;
 
-		internal PlayerAction(string name, PlayerActionSet owner)
+		internal PlayerAction(PlayerActionSet owner)
 		{
-			this.name = name;
 			this.owner = owner;
 		}
 

@@ -13,7 +13,7 @@ namespace InControl
 
 		public PlayerAction CreatePlayerAction(string name)
 		{
-			PlayerAction action = new PlayerAction(name, this);
+			PlayerAction action = new PlayerAction(this);
 			InputManager.RegisterAction(action);
 			return action;
 		}

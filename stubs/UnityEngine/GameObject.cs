@@ -157,16 +157,13 @@ namespace UnityEngine
 		/// </summary>
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
-			bool received = false;
 			foreach (GameObject g in Hierarchy())
 			{
 				if (!g.activeInHierarchy)
 					continue;
 				foreach (Component c in g.components.ToArray())
-					received |= World.Send(c, methodName, null);
+					World.Send(c, methodName, null);
 			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				throw new MissingMethodException("No receiver for " + methodName);
 		}
 	}
 }

@@ -545,19 +545,11 @@ namespace UnityEngine
 		public Vector3 center
 		{
 			get { return m_Center; }
-			set { m_Center = value; }
 		}
 
 		public Vector3 size
 		{
 			get { return m_Extents * 2f; }
-			set { m_Extents = value * 0.5f; }
-		}
-
-		/// <summary>Half the size.</summary>
-		public Vector3 extents
-		{
-			get { return m_Extents; }
 		}
 
 		public Vector3 min
@@ -571,44 +563,26 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A 2D rectangle given by position and size.</summary>
+	/// <summary>A 2D rectangle given by position and size; only the size is kept.</summary>
 	public struct Rect
 	{
-		private float m_X;
-		private float m_Y;
 		private float m_Width;
 		private float m_Height;
 
 		public Rect(float x, float y, float width, float height)
 		{
-			m_X = x;
-			m_Y = y;
 			m_Width = width;
 			m_Height = height;
-		}
-
-		public float x
-		{
-			get { return m_X; }
-			set { m_X = value; }
-		}
-
-		public float y
-		{
-			get { return m_Y; }
-			set { m_Y = value; }
 		}
 
 		public float width
 		{
 			get { return m_Width; }
-			set { m_Width = value; }
 		}
 
 		public float height
 		{
 			get { return m_Height; }
-			set { m_Height = value; }
 		}
 	}
 
@@ -642,19 +616,6 @@ namespace UnityEngine
 		public const float Rad2Deg = (float)(180.0 / System.Math.PI);
 
 		public static float Clamp(float value, float min, float max)
-		{
-			if (value < min)
-			{
-				return min;
-			}
-			if (value > max)
-			{
-				return max;
-			}
-			return value;
-		}
-
-		public static int Clamp(int value, int min, int max)
 		{
 			if (value < min)
 			{

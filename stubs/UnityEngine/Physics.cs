@@ -156,26 +156,27 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Along the axis of least overlap; the velocity on that axis is zeroed when it moved in.
+		/// Out through the nearest face, so a body wholly inside ends just outside; the velocity on
+		/// that axis is zeroed when it moved in.
 		/// </summary>
 		private static void PushOut(Rigidbody2D body, Bounds mine, Bounds other)
 		{
-			float overlapX = Mathf.Min(mine.max.x, other.max.x) - Mathf.Max(mine.min.x, other.min.x);
-			float overlapY = Mathf.Min(mine.max.y, other.max.y) - Mathf.Max(mine.min.y, other.min.y);
-			if (overlapX <= 0 || overlapY <= 0)
+			float left = mine.max.x - other.min.x, right = other.max.x - mine.min.x;
+			float down = mine.max.y - other.min.y, up = other.max.y - mine.min.y;
+			if (left <= 0 || right <= 0 || down <= 0 || up <= 0)
 				return;
 			Vector2 velocity = body.velocity;
-			if (overlapX < overlapY)
+			if (Mathf.Min(left, right) < Mathf.Min(down, up))
 			{
-				float side = mine.center.x < other.center.x ? -1f : 1f;
-				body.transform.position += new Vector3(side * overlapX, 0f);
+				float side = left < right ? -1f : 1f;
+				body.transform.position += new Vector3(side * Mathf.Min(left, right), 0f);
 				if (velocity.x * side < 0)
 					velocity.x = 0;
 			}
 			else
 			{
-				float side = mine.center.y < other.center.y ? -1f : 1f;
-				body.transform.position += new Vector3(0f, side * overlapY);
+				float side = down < up ? -1f : 1f;
+				body.transform.position += new Vector3(0f, side * Mathf.Min(down, up));
 				if (velocity.y * side < 0)
 					velocity.y = 0;
 			}

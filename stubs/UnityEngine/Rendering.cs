@@ -116,11 +116,6 @@ namespace UnityEngine
 		{
 			positions[index] = position;
 		}
-
-		public Vector3 GetPosition(int index)
-		{
-			return positions[index];
-		}
 	}
 
 	public class Animator : Behaviour
@@ -144,26 +139,18 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public int maxParticles = 1000;
-		private bool playing;
 
-		public bool isPlaying
-		{
-			get { return playing; }
-		}
-
+		/// <summary>
+		/// No particles are simulated, so there are none to play, stop or clear.
+		/// </summary>
 		public void Play()
 		{
-			playing = true;
 		}
 
 		public void Stop()
 		{
-			playing = false;
 		}
 
-		/// <summary>
-		/// No particles are simulated, so there are none to clear.
-		/// </summary>
 		public void Clear()
 		{
 		}

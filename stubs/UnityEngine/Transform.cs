@@ -103,10 +103,7 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
-			if (relativeTo == Space.World)
-				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-			else
-				localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
+			rotation = Quaternion.AngleAxis(angle, axis) * rotation;
 		}
 
 		internal Vector3 TransformPoint(Vector3 point)
