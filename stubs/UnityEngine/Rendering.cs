@@ -110,11 +110,11 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		private Vector3[] positions = new Vector3[2];
-
+		/// <summary>
+		/// Nothing is drawn, so the points are not kept.
+		/// </summary>
 		public void SetPosition(int index, Vector3 position)
 		{
-			positions[index] = position;
 		}
 	}
 
