@@ -268,7 +268,6 @@ namespace Example
 				moving.endPosition = new Vector2(6.4f, 3.6f);
 				moving.speed = 1f;
 				moving.waitTimeAtEnd = 1f;
-				moving.waiting = true;
 			}
 		}
 

@@ -348,6 +348,10 @@ namespace Game.Tests
 			Step(LevelConfig.flag_returnTime);
 			Assert.Equal(home, (Vector2)other.transform.position);
 			Assert.True(other.rb.isKinematic);
+			// Away from home at its home height, it counts down too.
+			other.transform.position = new Vector2(home.x - 1f, home.y);
+			Step(LevelConfig.flag_returnTime + 0.1f);
+			Assert.Equal(home, (Vector2)other.transform.position);
 
 			// Taken again and brought to the team's own flag at home, it scores.
 			Assert.True(StepUntil(() => !player.dead, 1));
@@ -418,7 +422,7 @@ namespace Game.Tests
 			MovingPlatform platform = UnityEngine.Object.FindObjectOfType<MovingPlatform>();
 			Assert.True(platform.waiting);
 			Step(platform.waitTimeAtEnd + 0.1f);
-			Assert.True(platform.GetCenterY() > platform.startPosition.y);
+			Assert.True(platform.transform.position.y > platform.startPosition.y);
 			Assert.True(StepUntil(() => platform.waiting, 2));
 			Assert.Equal(platform.endPosition, (Vector2)platform.transform.position);
 			Step(platform.waitTimeAtEnd - 0.1f);
@@ -530,6 +534,14 @@ namespace Game.Tests
 			Assert.Equal(sound.musicVolume, music.volume, 3);
 			sound.PlayScoreMusic();
 			Assert.True(StepUntil(() => music.clip == sound.scoreMusic, 2));
+			// Asked for again after StopMusic, the same music plays on.
+			Step(1.2f);
+			sound.StopMusic();
+			Step(0.3f);
+			sound.PlayScoreMusic();
+			Step(3f);
+			Assert.True(music.isPlaying);
+			Assert.Equal(sound.musicVolume, music.volume, 3);
 
 			GameObject g = new GameObject("Source");
 			AudioClip clip = new AudioClip("effect", 2);
@@ -540,6 +552,9 @@ namespace Game.Tests
 			Step(2.5f);
 			Assert.True(source.isPlaying);
 			sound.StopSound(g, clip);
+			Assert.False(source.isPlaying);
+			// A one-shot leaves the clip assigned to the source stopped.
+			sound.PlayOneShotSound(g, new AudioClip("shot", 1));
 			Assert.False(source.isPlaying);
 
 			sound.muted = true;

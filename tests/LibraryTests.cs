@@ -149,6 +149,38 @@ namespace Game.Tests
 			Assert.True(sprite == null && label == null && panel != null);
 			Assert.False(cube.activeSelf);
 			Assert.True(cube != null && cube.transform.position == new Vector3(1f, 0f, 0f));
+
+			// The helpers start their transitions. One that starts halfway through the other way
+			// still ends on the whole pose, and a second exit call changes nothing.
+			GameObject box = new GameObject("Box");
+			box.AddComponent<MeshRenderer>();
+			GameObject tile = new GameObject("Tile");
+			tile.AddComponent<SpriteRenderer>();
+			GameObject button = new GameObject("Button");
+			button.AddComponent<RectTransform>().position = new Vector3(640f, 360f, 0f);
+			BaseTransition.StartTransitionIn(box, BaseTransition.TransitionInType.fade, 0f, 0.5f);
+			BaseTransition2D.StartTransitionIn(tile, BaseTransition2D.Transition2DInType.fade, 0f, 0.5f);
+			BaseTransitionUI.StartTransitionIn(button, BaseTransitionUI.TransitionUIInType.grow, 0f, 0.5f);
+			Run(0.25f);
+			Assert.Equal(0.5f, box.GetColorAlpha(), 0.05);
+			Assert.Equal(0.5f, tile.GetComponent<SpriteRenderer>().color.a, 0.05);
+			BaseTransition.StartTransitionOut(box, BaseTransition.TransitionOutType.fade, 0f, 0.5f, false);
+			BaseTransition.StartTransitionOut(box, BaseTransition.TransitionOutType.fade, 0f, 0.5f, true);
+			BaseTransition2D.StartTransitionOut(tile, BaseTransition2D.Transition2DOutType.shrink, 0f, 0.5f, false);
+			BaseTransitionUI.StartTransitionOut(button, BaseTransitionUI.TransitionUIOutType.left, 0f, 0.5f, false);
+			Run(0.25f);
+			Assert.Equal(0.5f, tile.transform.localScale.x, 0.05);
+			BaseTransition2D.StartTransitionIn(tile, BaseTransition2D.Transition2DInType.fade, 0f, 0.5f);
+			BaseTransitionUI.StartTransitionIn(button, BaseTransitionUI.TransitionUIInType.fade, 0f, 0.5f);
+			Run(0.55f);
+			Assert.True(box != null && !box.activeSelf);
+			Assert.Equal(1f, box.GetColorAlpha());
+			Assert.True(tile.activeSelf);
+			Assert.Equal(1f, tile.GetComponent<SpriteRenderer>().color.a);
+			Assert.Equal(1f, tile.transform.localScale.x);
+			Assert.Equal(640f, button.transform.position.x);
+			Assert.Equal(1f, button.transform.localScale.x);
+			Assert.Equal(1f, button.GetComponent<CanvasGroup>().alpha);
 		}
 
 		[Fact]
@@ -231,6 +263,42 @@ namespace Game.Tests
 			Assert.Equal(5f, forever.transform.position.x, 0.01);
 			Assert.Equal(5, ends);
 			Assert.True(Vector3.Distance(toTarget.transform.position, target.transform.position) < 0.01f);
+
+			// A travel at no distance or in no time ends at once, on its position.
+			ends = 0;
+			BaseTravel.ToPositionWithSpeed(new GameObject("Still"), Vector3.zero, 1f, () => ends++);
+			BaseTravel2D.ToPositionWithSpeed(new GameObject("Still2D"), Vector2.zero, 1f, () => ends++);
+			GameObject jump = new GameObject("Jump");
+			BaseTravel.ToPositionInTime(jump, new Vector3(2f, 0f, 0f), 0f, () => ends++);
+			GameObject jump2D = new GameObject("Jump2D");
+			BaseTravel2D.ToPositionInTime(jump2D, new Vector2(2f, 0f), 0f, () => ends++);
+			Assert.Equal(4, ends);
+			Assert.Equal(new Vector3(2f, 0f, 0f), jump.transform.position);
+			Assert.Equal(new Vector3(2f, 0f, 0f), jump2D.transform.position);
+
+			// An end function may start the next travel; a fast chase stops on its target, as a 2D
+			// travel to it in a time does; a travel in a direction drops an earlier chase.
+			GameObject toTarget2D = new GameObject("ToTarget2D");
+			BaseTravel2D.ToTargetInTime(toTarget2D, target, 0.5f, () => ends++);
+			GameObject chained = new GameObject("Chained");
+			BaseTravel.ToPositionInTime(chained, new Vector3(1f, 0f, 0f), 0.5f, () => BaseTravel.ToPositionInTime(chained, new Vector3(1f, 1f, 0f), 0.5f, () => ends++));
+			GameObject chained2D = new GameObject("Chained2D");
+			BaseTravel2D.ToPositionInTime(chained2D, new Vector2(1f, 0f), 0.5f, () => BaseTravel2D.ToPositionInTime(chained2D, new Vector2(1f, 1f), 0.5f, () => ends++));
+			BaseTravel.ToTargetWithSpeed(new GameObject("Fast"), target, 100f, () => ends++);
+			BaseTravel2D.ToTargetWithSpeed(new GameObject("Fast2D"), target, 100f, () => ends++);
+			GameObject turned = new GameObject("Turned");
+			BaseTravel.ToTargetWithSpeed(turned, target, 1f);
+			BaseTravel.WithSpeed(turned, new Vector2(-1f, 0f), 1f);
+			GameObject turned2D = new GameObject("Turned2D");
+			BaseTravel2D.ToTargetWithSpeed(turned2D, target, 1f);
+			BaseTravel2D.WithSpeed(turned2D, new Vector2(-1f, 0f), 1f);
+			Run(1.1f);
+			Assert.Equal(9, ends);
+			Assert.True(Vector2.Distance(toTarget2D.transform.position, target.transform.position) < 0.01f);
+			Assert.True(Vector3.Distance(chained.transform.position, new Vector3(1f, 1f, 0f)) < 0.001f);
+			Assert.True(Vector3.Distance(chained2D.transform.position, new Vector3(1f, 1f, 0f)) < 0.001f);
+			Assert.True(Vector3.Distance(turned.transform.position, new Vector3(-1.1f, 0f, 0f)) < 0.01f);
+			Assert.True(Vector3.Distance(turned2D.transform.position, new Vector3(-1.1f, 0f, 0f)) < 0.01f);
 		}
 
 		[Fact]

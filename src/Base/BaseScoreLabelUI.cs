@@ -41,9 +41,9 @@ namespace Base {
 		/// </summary>
 		protected virtual void Update () {
 			if (score != showScore) {
-				// Moves toward the target by step per second and rounds; 1000 per second at 60
-				// frames climbs about 17 per frame.
-				showScore = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.MoveTowards(showScore, score, step * (useScaledTime ? UnityEngine.Time.deltaTime : UnityEngine.Time.unscaledDeltaTime)));
+				// Moves toward the target by step per second, at least 1 a frame, and rounds; 1000
+				// per second at 60 frames climbs about 17 per frame.
+				showScore = UnityEngine.Mathf.RoundToInt(UnityEngine.Mathf.MoveTowards(showScore, score, UnityEngine.Mathf.Max(1f, step * (useScaledTime ? UnityEngine.Time.deltaTime : UnityEngine.Time.unscaledDeltaTime))));
 				text.text = showScore.ToString();
 			}
 		}

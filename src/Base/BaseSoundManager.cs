@@ -16,6 +16,8 @@ namespace Base
 		protected float mutedVolume, realVolume;
 		
 		protected AudioSource musicAudioSource;
+		// Set by StopMusic, so the clip it leaves on the source can be played again.
+		protected bool musicStopped;
 		
 		protected override void Awake ()
 		{
@@ -69,10 +71,8 @@ namespace Base
 					// 1.1. The pitch stays on the source for later plays.
 					audioSource.pitch = 1 + (Random.value * randomPitch - randomPitch / 2);
 				}
+				// Only the one-shot plays; a clip assigned to the source is left as it is.
 				audioSource.PlayOneShot(sound);
-				// Play also starts whatever clip is assigned to the source, on top of the
-				// one-shot.
-				audioSource.Play();
 			}
 		}
 		
@@ -127,9 +127,10 @@ namespace Base
 			if(music != null)
 			{
 				// Asking for the clip that is already set does nothing, so a running fade is not
-				// restarted.
-				if(musicAudioSource.clip != music)
+				// restarted, unless StopMusic was called since.
+				if(musicAudioSource.clip != music || musicStopped)
 				{
+					musicStopped = false;
 					// String names are used so that StopCoroutine can find routines that were
 					// started by name.
 					StopCoroutine("ChangeMusic");
@@ -200,6 +201,7 @@ namespace Base
 		
 		public virtual void StopMusic()
 		{
+			musicStopped = true;
 			StopCoroutine("ChangeMusic");
 			StopCoroutine("FadeOutMusic");
 			StopCoroutine("FadeInMusic");

@@ -85,13 +85,14 @@ namespace Base
             {
                 transition = g.AddComponent<BaseTransition>();
             }
-            // Settings are only replaced when no enter transition is running; nothing is started
-            // here, Start or autoStart must trigger it.
+            // Settings are only replaced, and the enter started, when no enter transition is
+            // running.
             if (!transition.onTransitionIn)
             {
                 transition.transitionInTime = time;
                 transition.transitionInType = type;
                 transition.transitionInWait = wait;
+                transition.StartTransitionIn();
             }
 
             return transition;
@@ -104,14 +105,14 @@ namespace Base
             {
                 transition = g.AddComponent<BaseTransition>();
             }
-            // This checks the enter flag, so exit settings stay untouched while an enter
-            // transition runs.
-            if (!transition.onTransitionIn)
+            // Exit settings stay untouched while an exit transition runs.
+            if (!transition.onTransitionOut)
             {
                 transition.transitionOutTime = time;
                 transition.transitionOutType = type;
                 transition.transitionOutWait = wait;
                 transition.transitionOutDestroy = destroy;
+                transition.StartTransitionOut();
             }
 
             return transition;
@@ -154,6 +155,13 @@ namespace Base
 
                 transitionInAutoStart = false;
                 onTransitionIn = true;
+                // An exit still running is cancelled on the pose it saved, which this enter then
+                // heads for.
+                if (onTransitionOut)
+                {
+                    RestoreOriginal();
+                    onTransitionOut = false;
+                }
 
                 startPos = Vector3.zero;
                 endPos = Vector3.zero;
@@ -281,7 +289,12 @@ namespace Base
             {
                 transitionOutAutoStart = false;
                 onTransitionOut = true;
-                // Clearing the enter flag lets a later StartTransitionIn start again.
+                // An enter still running ends on the pose it saved first, so that pose is the one
+                // saved below. Clearing the enter flag lets a later StartTransitionIn start again.
+                if (onTransitionIn)
+                {
+                    RestoreOriginal();
+                }
                 onTransitionIn = false;
 
                 startPos = Vector3.zero;

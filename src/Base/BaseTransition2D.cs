@@ -78,6 +78,7 @@ namespace Base
                 transition.transitionInTime = time;
                 transition.transitionInType = type;
                 transition.transitionInWait = wait;
+                transition.StartTransitionIn();
             }
 
             return transition;
@@ -90,14 +91,14 @@ namespace Base
             {
                 transition = g.AddComponent<BaseTransition2D>();
             }
-            // This checks the enter flag, so exit settings stay untouched while an enter
-            // transition runs.
-            if (!transition.onTransitionIn)
+            // Exit settings stay untouched while an exit transition runs.
+            if (!transition.onTransitionOut)
             {
                 transition.transitionOutTime = time;
                 transition.transitionOutType = type;
                 transition.transitionOutWait = wait;
                 transition.transitionOutDestroy = destroy;
+                transition.StartTransitionOut();
             }
 
             return transition;
@@ -139,6 +140,13 @@ namespace Base
 
                 transitionInAutoStart = false;
                 onTransitionIn = true;
+                // An exit still running is cancelled on the pose it saved, which this enter then
+                // heads for.
+                if (onTransitionOut)
+                {
+                    RestoreOriginal();
+                    onTransitionOut = false;
+                }
 
                 startPos = Vector2.zero;
                 endPos = Vector2.zero;
@@ -236,6 +244,12 @@ namespace Base
             {
                 transitionOutAutoStart = false;
                 onTransitionOut = true;
+                // An enter still running ends on the pose it saved first, so that pose is the one
+                // saved below.
+                if (onTransitionIn)
+                {
+                    RestoreOriginal();
+                }
                 onTransitionIn = false;
 
                 startPos = Vector2.zero;

@@ -155,6 +155,12 @@ namespace Base
                 canvasGroup.interactable = false;
                 transitionInAutoStart = false;
                 onTransitionIn = true;
+                // An out transition still running ends on the pose it saved first, which this in
+                // transition then heads for.
+                if (onTransitionOut)
+                {
+                    RestoreOriginal();
+                }
                 onTransitionOut = false;
                 startPos = Vector2.zero;
                 endPos = Vector2.zero;
@@ -276,6 +282,12 @@ namespace Base
 
                 canvasGroup.interactable = false;
                 onTransitionOut = true;
+                // An in transition still running ends on the pose it saved first, so that pose is
+                // the one saved below.
+                if (onTransitionIn)
+                {
+                    RestoreOriginal();
+                }
                 onTransitionIn = false;
                 startPos = Vector2.zero;
                 endPos = Vector2.zero;

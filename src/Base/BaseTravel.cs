@@ -30,10 +30,11 @@ namespace Base
                 {
                     Vector3 dir = new Vector3(target.transform.position.x - transform.position.x, target.transform.position.y - transform.position.y, target.transform.position.z - transform.position.z);
                     // With no time limit the object chases the target at a fixed speed and stops
-                    // once it is within 0.1 units of it.
+                    // once it is within 0.1 units of it; a step never goes past the target.
                     if (totalTime == 0)
                     {
-                        ChangePos(transform.position.x + speed * dir.normalized.x * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.y + speed * dir.normalized.y * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), transform.position.z + speed * dir.normalized.z * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), false);
+                        float step = Mathf.Min(speed * (useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime), dir.magnitude);
+                        ChangePos(transform.position.x + step * dir.normalized.x, transform.position.y + step * dir.normalized.y, transform.position.z + step * dir.normalized.z, false);
                         if (Vector3.Distance(transform.position, target.transform.position) < 0.1f)
                         {
                             EndTravel();
@@ -72,17 +73,18 @@ namespace Base
         protected virtual void EndTravel()
         {
             onTheMove = false;
-            // The callback runs before the fields are cleared, so a callback that starts a new
-            // travel has it wiped straight after.
-            if (endFunc != null)
-            {
-                endFunc();
-            }
+            // The fields are cleared before the callback runs, so a callback that starts a new
+            // travel keeps it.
+            Action end = endFunc;
             target = null;
             endFunc = null;
             totalTime = 0;
             currentTime = 0;
             speed = 0;
+            if (end != null)
+            {
+                end();
+            }
         }
 
         public static BaseTravel ToPositionWithSpeed(GameObject g, Vector3 pos, float speed, Action endFunction = null)
@@ -102,10 +104,12 @@ namespace Base
         public virtual void ToPositionWithSpeed(Vector3 pos, float speed, Action endFunction = null)
         {
             onTheMove = true;
+            target = null;
 
             Vector3 dir = new Vector3(pos.x - transform.position.x, pos.y - transform.position.y, pos.z - transform.position.z);
             // The time is distance over speed, e.g. 10 units at 5 per second gives 2 seconds. When
-            // the distance is zero, totalTime is zero and the move becomes endless at speed zero.
+            // the distance is zero, totalTime is zero, which would mean no end, so the travel ends
+            // at once.
             float t = dir.magnitude / speed;
             speedX = speed * dir.normalized.x;
             speedY = speed * dir.normalized.y;
@@ -114,6 +118,10 @@ namespace Base
             totalTime = t;
             currentTime = 0;
             endFunc = endFunction;
+            if (t == 0)
+            {
+                EndTravel();
+            }
         }
 
         public static BaseTravel ToPositionInTime(GameObject g, Vector3 pos, float time, Action endFunction = null)
@@ -133,10 +141,11 @@ namespace Base
         public virtual void ToPositionInTime(Vector3 pos, float time, Action endFunction = null)
         {
             onTheMove = true;
+            target = null;
 
             Vector3 dir = new Vector3(pos.x - transform.position.x, pos.y - transform.position.y, pos.z - transform.position.z);
-            // A time of zero gives an infinite speed here, and totalTime of zero also means the
-            // move has no end.
+            // A time of zero would give an infinite speed here, and totalTime of zero means no
+            // end, so such a travel puts the object on the position and ends at once.
             float speed = dir.magnitude / time;
             speedX = speed * dir.normalized.x;
             speedY = speed * dir.normalized.y;
@@ -145,6 +154,11 @@ namespace Base
             totalTime = time;
             currentTime = 0;
             endFunc = endFunction;
+            if (time <= 0)
+            {
+                ChangePos(pos, false);
+                EndTravel();
+            }
         }
 
         public static BaseTravel WithSpeedInTime(GameObject g, Vector3 dir, float speed, float time, Action endFunction = null)
@@ -164,6 +178,7 @@ namespace Base
         public virtual void WithSpeedInTime(Vector3 dir, float speed, float time, Action endFunction = null)
         {
             onTheMove = true;
+            target = null;
             speedX = speed * dir.normalized.x;
             speedY = speed * dir.normalized.y;
             speedZ = speed * dir.normalized.z;
@@ -192,6 +207,7 @@ namespace Base
         public virtual void WithSpeed(Vector3 dir, float speed, Action endFunction = null)
         {
             onTheMove = true;
+            target = null;
             speedX = speed * dir.normalized.x;
             speedY = speed * dir.normalized.y;
             speedZ = speed * dir.normalized.z;

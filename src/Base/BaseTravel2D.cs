@@ -28,11 +28,12 @@ namespace Base
                 if (target != null)
                 {
                     Vector2 dir = new Vector2(target.transform.position.x - transform.position.x, target.transform.position.y - transform.position.y);
-                    // A time limit of zero selects chase mode: fixed speed, stopping within 0.1
-                    // units.
+                    // A time limit of zero selects chase mode: fixed speed, never stepping past the
+                    // target, stopping within 0.1 units.
                     if (totalTime == 0)
                     {
-                        ChangePosXY(transform.position.x + speed * dir.normalized.x * Time.deltaTime, transform.position.y + speed * dir.normalized.y * Time.deltaTime, false);
+                        float step = Mathf.Min(speed * Time.deltaTime, dir.magnitude);
+                        ChangePosXY(transform.position.x + step * dir.normalized.x, transform.position.y + step * dir.normalized.y, false);
                         if (Vector2.Distance(transform.position, target.transform.position) < 0.1f)
                         {
                             EndTravel();
@@ -70,17 +71,17 @@ namespace Base
         protected virtual void EndTravel()
         {
             onTheMove = false;
-            // The callback runs before the fields reset; any travel it starts is cleared right
-            // afterwards.
-            if (endFunc != null)
-            {
-                endFunc();
-            }
+            // The fields reset before the callback runs, so any travel it starts is kept.
+            Action end = endFunc;
             target = null;
             endFunc = null;
             totalTime = 0;
             currentTime = 0;
             speed = 0;
+            if (end != null)
+            {
+                end();
+            }
         }
 
         public static BaseTravel2D ToPositionWithSpeed(GameObject g, Vector2 pos, float speed, Action endFunction = null)
@@ -100,10 +101,11 @@ namespace Base
         public virtual void ToPositionWithSpeed(Vector2 pos, float speed, Action endFunction = null)
         {
             onTheMove = true;
+            target = null;
 
             Vector2 dir = new Vector2(pos.x - transform.position.x, pos.y - transform.position.y);
             // For example, a distance of 10 at speed 5 gives 2 seconds. A distance of zero gives
-            // totalTime zero, which turns into an endless move at speed zero.
+            // totalTime zero, which would mean no end, so the travel ends at once.
             float t = dir.magnitude / speed;
             speedX = speed * dir.normalized.x;
             speedY = speed * dir.normalized.y;
@@ -111,6 +113,10 @@ namespace Base
             totalTime = t;
             currentTime = 0;
             endFunc = endFunction;
+            if (t == 0)
+            {
+                EndTravel();
+            }
         }
 
         public static BaseTravel2D ToPositionInTime(GameObject g, Vector2 pos, float time, Action endFunction = null)
@@ -130,9 +136,11 @@ namespace Base
         public virtual void ToPositionInTime(Vector2 pos, float time, Action endFunction = null)
         {
             onTheMove = true;
+            target = null;
 
             Vector2 dir = new Vector2(pos.x - transform.position.x, pos.y - transform.position.y);
-            // A time of zero makes the speed infinite and also means there is no time limit.
+            // A time of zero would make the speed infinite and mean no time limit, so such a
+            // travel puts the object on the position and ends at once.
             float speed = dir.magnitude / time;
             speedX = speed * dir.normalized.x;
             speedY = speed * dir.normalized.y;
@@ -140,6 +148,11 @@ namespace Base
             totalTime = time;
             currentTime = 0;
             endFunc = endFunction;
+            if (time <= 0)
+            {
+                ChangePosXY(pos, false);
+                EndTravel();
+            }
         }
 
         public static BaseTravel2D WithSpeedInTime(GameObject g, Vector2 dir, float speed, float time, Action endFunction = null)
@@ -159,6 +172,7 @@ namespace Base
         public virtual void WithSpeedInTime(Vector2 dir, float speed, float time, Action endFunction = null)
         {
             onTheMove = true;
+            target = null;
             speedX = speed * dir.normalized.x;
             speedY = speed * dir.normalized.y;
 
@@ -184,6 +198,7 @@ namespace Base
         public virtual void WithSpeed(Vector2 dir, float speed, Action endFunction = null)
         {
             onTheMove = true;
+            target = null;
             speedX = speed * dir.normalized.x;
             speedY = speed * dir.normalized.y;
 

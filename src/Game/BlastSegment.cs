@@ -62,9 +62,10 @@ namespace Game
 				ChangePosXY( pos.x + diff.x, pos.y + diff.y, false );
 				ChangeScaleX( Vector2.Distance( blast.transform.position, transform.position ) * sizeFactor / boxCollider.size.x, false );
 
-				// Fire boxcast checking for objects I may not have collided with
+				// Fire boxcast checking for objects I may not have collided with; the bounds are
+				// already in world axes, so the box is cast unrotated
 				var targetXrayTransmissionHits = Physics2D.BoxCastAll(pos, new Vector2( boxCollider.bounds.size.x, boxCollider.bounds.size.y) 
-				                                                      , angle, direction, diff.magnitude);
+				                                                      , 0, direction, diff.magnitude);
 
 				foreach(RaycastHit2D s in targetXrayTransmissionHits)
 				{

@@ -68,10 +68,9 @@ namespace Game
 						coll.isTrigger = false;
 					}
 				} else {
-					// Both coordinates must differ, so a flag displaced along only one axis never
-					// counts down.
+					// Away from home on either axis, the flag counts down.
 					if (transform.position.x != originalPosition.x 
-						&& transform.position.y != originalPosition.y) {
+						|| transform.position.y != originalPosition.y) {
 						returnTime -= Time.deltaTime;
 						if (returnTime > 0) {
 							// Shows whole seconds rounded up, e.g. 4.2 left displays "5".

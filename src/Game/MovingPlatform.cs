@@ -27,6 +27,9 @@ namespace Game
 
             transform.position = startPosition;
             waitingTime = waitTimeAtEnd;
+            // It waits at the start as at each end, so the turn in Update is not reached there
+            // before it first moves.
+            waiting = true;
             
             if (endPosition.x - startPosition.x > 0)
             {
