@@ -243,17 +243,17 @@ namespace Base
 
 				// Half-extents of 40% of the size make each probe 80% of the face, keeping it
 				// clear of the neighbouring sides.
-				float colliderDepth = boxCollider.bounds.size.x * 4 / 10;
+				float colliderWidth = boxCollider.bounds.size.x * 4 / 10;
 				float colliderHeight = boxCollider.bounds.size.y * 4 / 10;
-				float colliderWidth = boxCollider.bounds.size.z * 4 / 10;
+				float colliderDepth = boxCollider.bounds.size.z * 4 / 10;
 
-				collidingUp = Physics.CheckBox(new Vector3(colliderCenterX, colliderMaxY + collideBoxOffset, colliderCenterZ), new Vector3(colliderDepth, collideBoxHalfSize, colliderWidth), Quaternion.identity, 1);
-				collidingDown = Physics.CheckBox(new Vector3(colliderCenterX, colliderMinY - collideBoxOffset, colliderCenterZ), new Vector3(colliderDepth, collideBoxHalfSize, colliderWidth), Quaternion.identity, 1);
-				collidingLeft = Physics.CheckBox(new Vector3(colliderMinX - collideBoxOffset, colliderCenterY, colliderCenterZ), new Vector3(collideBoxHalfSize, colliderHeight, colliderWidth), Quaternion.identity, 1);
-				collidingRight = Physics.CheckBox(new Vector3(colliderMaxX + collideBoxOffset, colliderCenterY, colliderCenterZ), new Vector3(collideBoxHalfSize, colliderHeight, colliderWidth), Quaternion.identity, 1);
+				collidingUp = Physics.CheckBox(new Vector3(colliderCenterX, colliderMaxY + collideBoxOffset, colliderCenterZ), new Vector3(colliderWidth, collideBoxHalfSize, colliderDepth), Quaternion.identity, 1);
+				collidingDown = Physics.CheckBox(new Vector3(colliderCenterX, colliderMinY - collideBoxOffset, colliderCenterZ), new Vector3(colliderWidth, collideBoxHalfSize, colliderDepth), Quaternion.identity, 1);
+				collidingLeft = Physics.CheckBox(new Vector3(colliderMinX - collideBoxOffset, colliderCenterY, colliderCenterZ), new Vector3(collideBoxHalfSize, colliderHeight, colliderDepth), Quaternion.identity, 1);
+				collidingRight = Physics.CheckBox(new Vector3(colliderMaxX + collideBoxOffset, colliderCenterY, colliderCenterZ), new Vector3(collideBoxHalfSize, colliderHeight, colliderDepth), Quaternion.identity, 1);
 
-				collidingFront = Physics.CheckBox(new Vector3(colliderCenterX, colliderCenterY, colliderMinZ - collideBoxOffset), new Vector3(colliderDepth, colliderHeight, collideBoxHalfSize), Quaternion.identity, 1);
-				collidingBack = Physics.CheckBox(new Vector3(colliderCenterX, colliderCenterY, colliderMaxZ + collideBoxOffset), new Vector3(colliderDepth, colliderHeight, collideBoxHalfSize), Quaternion.identity, 1);
+				collidingFront = Physics.CheckBox(new Vector3(colliderCenterX, colliderCenterY, colliderMinZ - collideBoxOffset), new Vector3(colliderWidth, colliderHeight, collideBoxHalfSize), Quaternion.identity, 1);
+				collidingBack = Physics.CheckBox(new Vector3(colliderCenterX, colliderCenterY, colliderMaxZ + collideBoxOffset), new Vector3(colliderWidth, colliderHeight, collideBoxHalfSize), Quaternion.identity, 1);
 			}
 			//Check Capsule
 			else if (capsuleCollider != null)
@@ -271,17 +271,17 @@ namespace Base
 				float colliderMinZ = capsuleCollider.bounds.min.z;
 				float colliderMaxZ = capsuleCollider.bounds.max.z;
 				
-				float colliderDepth = capsuleCollider.bounds.size.x * 4 / 10;
+				float colliderWidth = capsuleCollider.bounds.size.x * 4 / 10;
 				float colliderHeight = capsuleCollider.bounds.size.y * 4 / 10;
-				float colliderWidth = capsuleCollider.bounds.size.z * 4 / 10;
+				float colliderDepth = capsuleCollider.bounds.size.z * 4 / 10;
 				
-				collidingUp = Physics.CheckBox(new Vector3(colliderCenterX, colliderMaxY + collideBoxOffset, colliderCenterZ), new Vector3(colliderDepth, collideBoxHalfSize, colliderWidth), Quaternion.identity, 1);
-				collidingDown = Physics.CheckBox(new Vector3(colliderCenterX, colliderMinY - collideBoxOffset, colliderCenterZ), new Vector3(colliderDepth, collideBoxHalfSize, colliderWidth), Quaternion.identity, 1);
-				collidingLeft = Physics.CheckBox(new Vector3(colliderMinX - collideBoxOffset, colliderCenterY, colliderCenterZ), new Vector3(collideBoxHalfSize, colliderHeight, colliderWidth), Quaternion.identity, 1);
-				collidingRight = Physics.CheckBox(new Vector3(colliderMaxX + collideBoxOffset, colliderCenterY, colliderCenterZ), new Vector3(collideBoxHalfSize, colliderHeight, colliderWidth), Quaternion.identity, 1);
+				collidingUp = Physics.CheckBox(new Vector3(colliderCenterX, colliderMaxY + collideBoxOffset, colliderCenterZ), new Vector3(colliderWidth, collideBoxHalfSize, colliderDepth), Quaternion.identity, 1);
+				collidingDown = Physics.CheckBox(new Vector3(colliderCenterX, colliderMinY - collideBoxOffset, colliderCenterZ), new Vector3(colliderWidth, collideBoxHalfSize, colliderDepth), Quaternion.identity, 1);
+				collidingLeft = Physics.CheckBox(new Vector3(colliderMinX - collideBoxOffset, colliderCenterY, colliderCenterZ), new Vector3(collideBoxHalfSize, colliderHeight, colliderDepth), Quaternion.identity, 1);
+				collidingRight = Physics.CheckBox(new Vector3(colliderMaxX + collideBoxOffset, colliderCenterY, colliderCenterZ), new Vector3(collideBoxHalfSize, colliderHeight, colliderDepth), Quaternion.identity, 1);
 				
-				collidingFront = Physics.CheckBox(new Vector3(colliderCenterX, colliderCenterY, colliderMinZ - collideBoxOffset), new Vector3(colliderDepth, colliderHeight, collideBoxHalfSize), Quaternion.identity, 1);
-				collidingBack = Physics.CheckBox(new Vector3(colliderCenterX, colliderCenterY, colliderMaxZ + collideBoxOffset), new Vector3(colliderDepth, colliderHeight, collideBoxHalfSize), Quaternion.identity, 1);
+				collidingFront = Physics.CheckBox(new Vector3(colliderCenterX, colliderCenterY, colliderMinZ - collideBoxOffset), new Vector3(colliderWidth, colliderHeight, collideBoxHalfSize), Quaternion.identity, 1);
+				collidingBack = Physics.CheckBox(new Vector3(colliderCenterX, colliderCenterY, colliderMaxZ + collideBoxOffset), new Vector3(colliderWidth, colliderHeight, collideBoxHalfSize), Quaternion.identity, 1);
 			}
 			else
 			{
@@ -313,36 +313,36 @@ namespace Base
 		protected virtual void OnDrawGizmosSelected()
 		{
 			Gizmos.color = Color.red; 
-			var capsule = GetComponent<BoxCollider>();
-			if (capsule != null)
+			var box = GetComponent<BoxCollider>();
+			if (box != null)
 			{
-				float centerX = capsule.bounds.center.x;
-				float centerY = capsule.bounds.center.y;
-				float centerZ = capsule.bounds.center.z;
+				float centerX = box.bounds.center.x;
+				float centerY = box.bounds.center.y;
+				float centerZ = box.bounds.center.z;
 				
-				float maxY = capsule.bounds.max.y;
-				float minY = capsule.bounds.min.y;
+				float maxY = box.bounds.max.y;
+				float minY = box.bounds.min.y;
 				
-				float maxX = capsule.bounds.max.x;
-				float minX = capsule.bounds.min.x;
+				float maxX = box.bounds.max.x;
+				float minX = box.bounds.min.x;
 				
-				float maxZ = capsule.bounds.min.z;
-				float minZ = capsule.bounds.max.z;
+				float minZ = box.bounds.min.z;
+				float maxZ = box.bounds.max.z;
 
 				// 80% of the size here matches the full probe extent of 2 x 40% used in
 				// UpdateCollisions.
-				float width = capsule.bounds.size.x * 4 / 5;
-				float height = capsule.bounds.size.y * 4 / 5;
-				float depth = capsule.bounds.size.z * 4 / 5;
+				float width = box.bounds.size.x * 4 / 5;
+				float height = box.bounds.size.y * 4 / 5;
+				float depth = box.bounds.size.z * 4 / 5;
 				
-				Gizmos.DrawWireCube (transform.position, new Vector3(capsule.bounds.size.x, capsule.bounds.size.y, capsule.bounds.size.z));
+				Gizmos.DrawWireCube (transform.position, new Vector3(box.bounds.size.x, box.bounds.size.y, box.bounds.size.z));
 				Gizmos.color = Color.green; 
 				Gizmos.DrawWireCube (new Vector3(centerX, maxY + collideBoxOffset, centerZ), new Vector3(width, collideBoxHalfSize * 2, depth));
 				Gizmos.DrawWireCube (new Vector3(centerX, minY - collideBoxOffset, centerZ), new Vector3(width, collideBoxHalfSize * 2, depth));
 				Gizmos.DrawWireCube (new Vector3(maxX + collideBoxOffset, centerY, centerZ), new Vector3(collideBoxHalfSize * 2, height, depth));
 				Gizmos.DrawWireCube (new Vector3(minX - collideBoxOffset, centerY, centerZ), new Vector3(collideBoxHalfSize * 2, height, depth));
-				Gizmos.DrawWireCube (new Vector3(centerX, centerY, maxZ - collideBoxOffset), new Vector3(width, height, collideBoxHalfSize * 2));
-				Gizmos.DrawWireCube (new Vector3(centerX, centerY, minZ + collideBoxOffset), new Vector3(width, height, collideBoxHalfSize * 2));
+				Gizmos.DrawWireCube (new Vector3(centerX, centerY, minZ - collideBoxOffset), new Vector3(width, height, collideBoxHalfSize * 2));
+				Gizmos.DrawWireCube (new Vector3(centerX, centerY, maxZ + collideBoxOffset), new Vector3(width, height, collideBoxHalfSize * 2));
 			}
 			var cap = GetComponent<CapsuleCollider>();
 			if (cap != null)
@@ -357,8 +357,8 @@ namespace Base
 				float maxX = cap.bounds.max.x;
 				float minX = cap.bounds.min.x;
 				
-				float maxZ = cap.bounds.min.z;
-				float minZ = cap.bounds.max.z;
+				float minZ = cap.bounds.min.z;
+				float maxZ = cap.bounds.max.z;
 				
 				float width = cap.bounds.size.x * 4 / 5;
 				float height = cap.bounds.size.y * 4 / 5;
@@ -370,8 +370,8 @@ namespace Base
 				Gizmos.DrawWireCube (new Vector3(centerX, minY - collideBoxOffset, centerZ), new Vector3(width, collideBoxHalfSize * 2, depth));
 				Gizmos.DrawWireCube (new Vector3(maxX + collideBoxOffset, centerY, centerZ), new Vector3(collideBoxHalfSize * 2, height, depth));
 				Gizmos.DrawWireCube (new Vector3(minX - collideBoxOffset, centerY, centerZ), new Vector3(collideBoxHalfSize * 2, height, depth));
-				Gizmos.DrawWireCube (new Vector3(centerX, centerY, maxZ - collideBoxOffset), new Vector3(width, height, collideBoxHalfSize * 2));
-				Gizmos.DrawWireCube (new Vector3(centerX, centerY, minZ + collideBoxOffset), new Vector3(width, height, collideBoxHalfSize * 2));
+				Gizmos.DrawWireCube (new Vector3(centerX, centerY, minZ - collideBoxOffset), new Vector3(width, height, collideBoxHalfSize * 2));
+				Gizmos.DrawWireCube (new Vector3(centerX, centerY, maxZ + collideBoxOffset), new Vector3(width, height, collideBoxHalfSize * 2));
 			}
 		}
 	}

@@ -43,7 +43,7 @@ namespace Game
 				float angleEnd = ang + angDiff * (i + 1);	
 
 				// Angle center
-				float angle1 = ( angleStart + angleEnd) / 2;
+				float angleCenter = ( angleStart + angleEnd) / 2;
 
 				// Create segment
 				BlastSegment segment = Instantiate( blastSegmentPrefab[ player.playerNum - 1 ] ).GetComponent<BlastSegment>();
@@ -51,10 +51,10 @@ namespace Game
 				// Set segment values
 				segment.SetCenter( GetCenter() );
 				segment.blast = this;
-				segment.angle = angle1;
+				segment.angle = angleCenter;
 				segment.sizeFactor = sizeFactor;
 				segment.energy = energy;
-				segment.direction = new Vector2( Mathf.Cos(angle1), Mathf.Sin(angle1) ).normalized;
+				segment.direction = new Vector2( Mathf.Cos(angleCenter), Mathf.Sin(angleCenter) ).normalized;
 
 				// Add
 				segments.Add(segment);

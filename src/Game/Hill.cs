@@ -34,9 +34,9 @@ namespace Game
 
 				//check if any of the players is dead
 				for (int i = 0; i < playersInHill.Count; i++) {
-					var clusterObject = playersInHill [i];
-					if (clusterObject.dead) {
-						playersInHill.Remove (clusterObject);
+					var player = playersInHill [i];
+					if (player.dead) {
+						playersInHill.Remove (player);
 						// Step back after removing so the next element, shifted into this index,
 						// is not skipped.
 						i--;
