@@ -1,7 +1,8 @@
 using UnityEngine;
 
 namespace Base
-{	public abstract class BaseSingleton<T> : BaseMonoBehaviour where T : BaseMonoBehaviour 
+{
+	public abstract class BaseSingleton<T> : BaseMonoBehaviour where T : BaseMonoBehaviour 
 	{
 		protected static T _instance;
 		/// <summary>

@@ -70,7 +70,7 @@ namespace Game
 			impulse.x = Mathf.Clamp( rigidBody.velocity.x + energy * dir.x * LevelConfig.bomb_blastFactor, -LevelConfig.bomb_maxVel, LevelConfig.bomb_maxVel);
 			impulse.y = Mathf.Clamp( rigidBody.velocity.y + energy * dir.y * LevelConfig.bomb_blastFactor, -LevelConfig.bomb_maxVel, LevelConfig.bomb_maxVel);
 
-			rigidBody.velocity = new Vector2( impulse.x, impulse.y ); 
+			rigidBody.velocity = impulse;
 			
 		}
 

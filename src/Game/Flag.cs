@@ -154,7 +154,7 @@ namespace Game
 				dest.x = Mathf.Clamp (rb.velocity.x + (energy * dir.x * LevelConfig.flag_blastFactor), -LevelConfig.flag_maxVel, LevelConfig.flag_maxVel);
 				dest.y = Mathf.Clamp (rb.velocity.y + (energy * dir.y * LevelConfig.flag_blastFactor), -LevelConfig.flag_maxVel, LevelConfig.flag_maxVel);
 
-				rb.velocity = new Vector2 (dest.x, dest.y);
+				rb.velocity = dest;
 
 			}
 		}

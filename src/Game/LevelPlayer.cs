@@ -82,7 +82,7 @@ namespace Game
 
             // The vacuum is a separate scene object, not a child, so EnableController's loop over
             // children does not touch it; it is hidden and stopped explicitly there instead.
-            playerVacuum = ((GameObject)Instantiate(vacuumPrefab)).GetComponent<Vacuum>();
+            playerVacuum = Instantiate(vacuumPrefab).GetComponent<Vacuum>();
             playerVacuum.player = this;
             playerVacuum.playerNum = playerNum;
             playerVacuum.gameObject.SetActive(false);
@@ -106,22 +106,22 @@ namespace Game
             {
                 if(team == 1)
                 {
-                    GameObject newGo = ((GameObject)Instantiate(LevelLogic.instance.team1Indicator));
+                    GameObject newGo = Instantiate(LevelLogic.instance.team1Indicator);
                     newGo.SetCenter(GetCenter());
                     newGo.transform.parent = transform;
                 }
                 else
                 {
-                    GameObject newGo = ((GameObject)Instantiate(LevelLogic.instance.team2Indicator));
+                    GameObject newGo = Instantiate(LevelLogic.instance.team2Indicator);
                     newGo.SetCenter(GetCenter());
                     newGo.transform.parent = transform;
                 }
             }
             
-            energyBar = ((GameObject)Instantiate(energyBarPrefab));
+            energyBar = Instantiate(energyBarPrefab);
             energyFillBar = energyBar.GetComponentInChildren<BaseFillBar2D>();
 
-            bombMarker = ((GameObject)Instantiate(bombMarkerPrefab));
+            bombMarker = Instantiate(bombMarkerPrefab);
 
             // Every player starts disabled and hidden; only players already marked active in
             // StateManager start at once, and the rest wait for wake input.
@@ -282,7 +282,7 @@ namespace Game
                     transform.GetChild(n).gameObject.SetActive(false);
                 }
 
-                GameObject deathGo = (GameObject)Instantiate(deathPrefab[playerNum - 1]);
+                GameObject deathGo = Instantiate(deathPrefab[playerNum - 1]);
                 Vector2 newPos = GetCenter();
                 // The death effect is clamped 0.20 units inside the camera bounds so it stays
                 // visible even when the player died far off screen.
@@ -363,7 +363,7 @@ namespace Game
         protected void Shoot()
         {
             shotPrepare = false;
-            Blast go = ((GameObject)Instantiate(blastPrefab)).GetComponent<Blast>();
+            Blast go = Instantiate(blastPrefab).GetComponent<Blast>();
             go.ChangePosXY(GetCenter().x, GetCenter().y);
             go.direction = aim;
             // Energy is proportional to hold time: holding for the full shotAimingMaxTime gives
@@ -379,8 +379,8 @@ namespace Game
         {
             if (standing)
             {
-                rigidBody.velocity = new Vector2(rigidBody.velocity.x, LevelConfig.player_jumpSpeed); ;
-                GameObject puff = (GameObject)Instantiate(jumpPrefab[playerNum - 1]);
+                rigidBody.velocity = new Vector2(rigidBody.velocity.x, LevelConfig.player_jumpSpeed);
+                GameObject puff = Instantiate(jumpPrefab[playerNum - 1]);
                 puff.ChangePosXY(GetCenter().x, GetBottom());
 
                 BaseSingleton<SoundManager>.instance.PlaySound(LevelLogic.instance.gameObject, jumpSound, 0.6f);
@@ -399,7 +399,7 @@ namespace Game
                 }
                 
                 // Every air jump fires a small downward blast, which can push players below.
-                Blast go = ((GameObject)Instantiate(blastPrefab)).GetComponent<Blast>();
+                Blast go = Instantiate(blastPrefab).GetComponent<Blast>();
                 go.ChangePosXY(GetCenter().x, GetBottom());
                 go.direction = Vector2.down;
                 go.energy = maxEnergy / shotAimingMaxTime;
@@ -413,7 +413,7 @@ namespace Game
         {
             bombPrepare = false;
             bombCooldown = LevelConfig.player_bombCooldown;
-            GameObject go = ((GameObject)Instantiate(bombPrefab[playerNum-1]));
+            GameObject go = Instantiate(bombPrefab[playerNum-1]);
             Bomb bomb = go.GetComponent<Bomb>();
             bomb.player = this;
 
@@ -547,7 +547,7 @@ namespace Game
             {
                 if(!standing)
                 {
-                    GameObject puff = (GameObject)Instantiate(jumpPrefab[playerNum-1]);
+                    GameObject puff = Instantiate(jumpPrefab[playerNum-1]);
                     puff.SetCenter(gameObject.transform.position);
 
                     BaseSingleton<SoundManager>.instance.PlaySound(LevelLogic.instance.gameObject, fallSound, 1f);
@@ -652,7 +652,7 @@ namespace Game
                         BaseSingleton<SoundManager>.instance.StopSound(gameObject, vacuumSound);
                     }
 
-                    if (inputActions.Action3.WasPressed && !shotAiming && !bombAming && !vacuumAiming && energy > 0 && energy > 0)
+                    if (inputActions.Action3.WasPressed && !shotAiming && !bombAming && !vacuumAiming && energy > 0)
                     {
                         BaseSingleton<SoundManager>.instance.PlaySound(gameObject, chargeSound, 0.5f);
 
@@ -706,7 +706,7 @@ namespace Game
                 // invulnerable.
                 newVel.x = Mathf.Clamp(rigidBody.velocity.x + (energy * dir.x * LevelConfig.player_blastFactor), -LevelConfig.player_maxVel, LevelConfig.player_maxVel);
                 newVel.y = Mathf.Clamp(rigidBody.velocity.y + (energy * dir.y * LevelConfig.player_blastFactor), -LevelConfig.player_maxVel, LevelConfig.player_maxVel);
-                rigidBody.velocity = new Vector2(newVel.x, newVel.y);
+                rigidBody.velocity = newVel;
 
                 blastSender = sender;
                 woundedTime = LevelConfig.player_woundedTime;

@@ -73,7 +73,7 @@ namespace Game
 
                 if(player.playing && !player.dead)
                 {
-                    GameObject teleport = ((GameObject)Instantiate(teleportEffect));
+                    GameObject teleport = Instantiate(teleportEffect);
                     teleport.ChangePosXY(player.GetCenter());
 
                     if (destination.z == -1)
@@ -83,14 +83,14 @@ namespace Game
                     }
                     else
                     {
-                            player.SetLeft(otherPortalData.GetRight() + 0.01f);
+                        player.SetLeft(otherPortalData.GetRight() + 0.01f);
                     }
 
                     player.SetCenterY(otherPortalData.GetCenterY());
 
                     BaseSingleton<SoundManager>.instance.PlaySound(gameObject, teleportSound, 0.8f);
 
-                    teleport = ((GameObject)Instantiate(teleportEffect));
+                    teleport = Instantiate(teleportEffect);
                     teleport.ChangePosXY(player.GetCenter());
                 }
             }
@@ -100,7 +100,7 @@ namespace Game
                 // A bomb keeps its height offset relative to the portal.
                 float diffY = other.transform.position.y - transform.position.y;
 
-                GameObject teleport = ((GameObject)Instantiate(teleportEffect));
+                GameObject teleport = Instantiate(teleportEffect);
                 teleport.ChangePosXY(bomb.GetCenter());
 
                 if (destination.z == -1)
@@ -115,7 +115,7 @@ namespace Game
                 bomb.ChangePosY(otherPortal.transform.position.y + diffY);
                 bomb.RestartParticleSystem();
 
-                teleport = ((GameObject)Instantiate(teleportEffect));
+                teleport = Instantiate(teleportEffect);
                 teleport.ChangePosXY(bomb.GetCenter());
 
                 BaseSingleton<SoundManager>.instance.PlaySound(gameObject, teleportSound, 0.8f);
@@ -131,9 +131,9 @@ namespace Game
                     segment.blast.affected.Add(gameObject);
                     segment.blast.affected.Add(otherPortal);
 
-                    Blast go = ((GameObject)Instantiate(segment.blast.player.blastPrefab)).GetComponent<Blast>();
-                    GameObject teleport = ((GameObject)Instantiate(teleportEffect));
-                    GameObject teleport2 = ((GameObject)Instantiate(teleportEffect));
+                    Blast go = Instantiate(segment.blast.player.blastPrefab).GetComponent<Blast>();
+                    GameObject teleport = Instantiate(teleportEffect);
+                    GameObject teleport2 = Instantiate(teleportEffect);
                     
                     go.affected = segment.blast.affected;
                     
@@ -170,7 +170,7 @@ namespace Game
                 // Only a loose, non-kinematic flag with no holder is moved.
                 if (flag.player == null && !flag.rb.isKinematic)
                 {
-                    GameObject teleport = ((GameObject)Instantiate(teleportEffect));
+                    GameObject teleport = Instantiate(teleportEffect);
                     teleport.ChangePosXY(flag.GetCenter());
 
                     float diffY = other.transform.position.y - transform.position.y;
@@ -186,7 +186,7 @@ namespace Game
 
                     flag.SetCenterY(otherPortal.transform.position.y + diffY);
 
-                    teleport = ((GameObject)Instantiate(teleportEffect));
+                    teleport = Instantiate(teleportEffect);
                     teleport.ChangePosXY(flag.GetCenter());
 
                     BaseSingleton<SoundManager>.instance.PlaySound(gameObject, teleportSound, 0.8f);
