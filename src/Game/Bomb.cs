@@ -11,7 +11,7 @@ namespace Game
 		[HideInInspector]
 		public LevelPlayer player; 
 		protected List<GameObject> affected = new List<GameObject>();
-		public GameObject[] bombParticlesPrefab = new GameObject[4];
+		public GameObject[] bombParticlesPrefab = new GameObject[LevelConfig.level_playersMax];
 		/// <summary>
 		/// Both timers are read once when the bomb is created.
 		/// </summary>

@@ -228,7 +228,7 @@ namespace Game
 		private InputActions keyboardActions;
 		private InputActions gamepadActions;
 
-		public int maxPlayers = 4;
+		public int maxPlayers = LevelConfig.level_playersMax;
 		public bool allowKeyboard = true;
 		public bool allowGamepads = true;
 

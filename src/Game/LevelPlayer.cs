@@ -10,14 +10,14 @@ namespace Game
     /// </summary>
     public class LevelPlayer : BasePlayer2D
     {
-        public RuntimeAnimatorController[] animatorController = new RuntimeAnimatorController[4];
+        public RuntimeAnimatorController[] animatorController = new RuntimeAnimatorController[LevelConfig.level_playersMax];
         public GameObject energyBarPrefab;
         public GameObject bombMarkerPrefab;
-        public GameObject[] jumpPrefab = new GameObject[4];
-        public GameObject[] deathPrefab = new GameObject[4];
+        public GameObject[] jumpPrefab = new GameObject[LevelConfig.level_playersMax];
+        public GameObject[] deathPrefab = new GameObject[LevelConfig.level_playersMax];
         public GameObject blastPrefab;
-        public GameObject[] bombPrefab = new GameObject[4];
-        public GameObject[] spawnPrefab = new GameObject[4];
+        public GameObject[] bombPrefab = new GameObject[LevelConfig.level_playersMax];
+        public GameObject[] spawnPrefab = new GameObject[LevelConfig.level_playersMax];
         public GameObject vacuumPrefab;
 
         public AudioClip jumpSound;

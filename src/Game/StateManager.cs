@@ -14,9 +14,9 @@ namespace Game
 		[HideInInspector]
 		public int maxScore;
 		[HideInInspector]
-		public int[] scores = new int[4];
+		public int[] scores = new int[LevelConfig.level_playersMax];
 		[HideInInspector]
-		public bool[] activePlayers = new bool[4];
+		public bool[] activePlayers = new bool[LevelConfig.level_playersMax];
 
 		// Level management
 		[HideInInspector]

@@ -10,7 +10,7 @@ namespace Game
 	/// </summary>
 	public class Vacuum : BaseMonoBehaviour2D 
 	{
-		public GameObject[] particlesPrefab = new GameObject[4];
+		public GameObject[] particlesPrefab = new GameObject[LevelConfig.level_playersMax];
 
 		[HideInInspector]
 		public LevelPlayer player;
