@@ -65,7 +65,7 @@ namespace Game
 				// Fire boxcast checking for objects I may not have collided with; the bounds are
 				// already in world axes, so the box is cast unrotated
 				var hits = Physics2D.BoxCastAll(pos, new Vector2( boxCollider.bounds.size.x, boxCollider.bounds.size.y) 
-				                                                      , 0, direction, diff.magnitude);
+				                                , 0, direction, diff.magnitude);
 
 				foreach(RaycastHit2D s in hits)
 				{
